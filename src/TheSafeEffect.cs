@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to ModifierEffect.
+/// </summary>
+public class TheSafeEffect : ModifierEffect
+{
+    
+}
