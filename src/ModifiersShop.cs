@@ -18,7 +18,7 @@ public class ModifiersShop : MonoBehaviour
     {
         // Saved items must be initialised before the active-modifier check reads their remaining
         // times.
-        SaveManager.Instance.InitPowerUpItems(powerUpItemsSOList: this.availablePowerUps);
+        SaveManager.Instance.InitPowerUpItems(availablePowerUps: this.availablePowerUps);
 
 
         this.modifiersControl.CheckActiveModifiers();

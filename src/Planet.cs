@@ -10,6 +10,7 @@ public class Planet : MonoBehaviour
 {
     public GenericPopUpHandler popUpHandler;
     public PlanetStatusHandler statusControl;
+    public RuntimeAnimatorController animatorController;
 
     void Awake()
     {

@@ -700,15 +700,15 @@ namespace Misc
         /// <summary>
         /// With no matching id the list is saved back unchanged.
         /// </summary>
-        public void UpdateRemainingTimeOfPowerUp(int powerUpIndex, int remainingTime)
+        public void UpdateRemainingTimeOfPowerUp(int powerUpId, int timeRemaining)
         {
             List<PowerUpItem> powerUpItems = LoadPowerUpItemList();
 
             foreach (var powerUpItem in powerUpItems)
             {
-                if (powerUpItem.id == powerUpIndex)
+                if (powerUpItem.id == powerUpId)
                 {
-                    powerUpItem.currentRemainingTime = remainingTime;
+                    powerUpItem.currentRemainingTime = timeRemaining;
                     break;
                 }
             }
@@ -719,7 +719,7 @@ namespace Misc
         /// <summary>
         /// Returns 0 when the id is absent.
         /// </summary>
-        public int GetPowerUpRemainingTime(int powerUpIndex)
+        public int GetPowerUpRemainingTime(int powerUpId)
         {
             var powerUpList = LoadPowerUpItemList();
 
@@ -727,7 +727,7 @@ namespace Misc
 
             foreach (var powerUpItem in powerUpList)
             {
-                if (powerUpItem.id == powerUpIndex)
+                if (powerUpItem.id == powerUpId)
                 {
                     remainingTime = powerUpItem.currentRemainingTime;
                     break;

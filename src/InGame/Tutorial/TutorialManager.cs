@@ -32,6 +32,13 @@ namespace InGame.Tutorial
 		public const int SECOND_TUTORIAL_INDEX = 1;
 		public const int THIRD_TUTORIAL_INDEX = 2;
 		public const int FOURTH_TUTORIAL_INDEX = 3;
+
+		// The events that start later parts, as the part index StartTutorial takes.
+		public static class TutorialEvent
+		{
+			public const int onNewPlanetAvaliable = SECOND_TUTORIAL_INDEX;
+			public const int onRocketArrived = THIRD_TUTORIAL_INDEX;
+		}
 		private bool _isPlaying;
 
 

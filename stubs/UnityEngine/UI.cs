@@ -1,0 +1,65 @@
+// Stands in for UnityEngine.Events and UnityEngine.UI (uGUI) as plain state: Text, Image, Button.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	[System.Serializable]
+	public class UnityEvent
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) => listeners.Add(call);
+		public void RemoveListener(UnityAction call) => listeners.Remove(call);
+		public void RemoveAllListeners() => listeners.Clear();
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray()) call();
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour
+	{
+		public virtual Color color { get; set; } = Color.white;
+		public RectTransform rectTransform => transform as RectTransform;
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public class Text : MaskableGraphic
+	{
+		public virtual string text { get; set; } = "";
+		public int fontSize { get; set; } = 14;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+
+		float _fillAmount = 1f;
+
+		public Sprite sprite { get; set; }
+		public Type type { get; set; }
+		public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
+	}
+
+	public class Selectable : MonoBehaviour
+	{
+		public bool interactable { get; set; } = true;
+		public Graphic targetGraphic { get; set; }
+		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+	}
+
+	public class Button : Selectable
+	{
+		[System.Serializable]
+		public class ButtonClickedEvent : Events.UnityEvent { }
+
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+	}
+}
