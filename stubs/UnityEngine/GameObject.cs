@@ -41,7 +41,7 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf => active;
-		public bool activeInHierarchy => active && !destroyed && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => active && !destroyed && (transform._parent is null || transform._parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
 		{

@@ -59,7 +59,7 @@ namespace UnityEngine
 			for (int i = list.Count - 1; i >= 0; i--)
 				if (list[i] is BoxCollider2D box && box.Usable)
 				{
-					Bounds b = new Bounds(Vector3.zero, Vector3.one);
+					Bounds b = box.bounds;
 					if (origin.x >= b.min.x && origin.x <= b.max.x && origin.y >= b.min.y && origin.y <= b.max.y)
 						return new RaycastHit2D { collider = box, point = origin };
 				}
@@ -90,13 +90,15 @@ namespace UnityEngine
 			foreach (Collider2D c in all)
 				if (c is BoxCollider2D box && box.Usable)
 				{
-					Bounds b = new Bounds(Vector3.zero, Vector3.one);
-					Vector3 min = b.min, max = b.max;
+					Transform t = box.transform;
+					Vector3 p = t.position, s = t.lossyScale;
+					Vector2 o = box.offset, size = box.size;
+					float hx = Math.Abs(size.x * s.x) / 2f, hy = Math.Abs(size.y * s.y) / 2f;
 					boxes[n] = box;
-					minX[n] = min.x;
-					minY[n] = min.y;
-					maxX[n] = max.x;
-					maxY[n] = max.y;
+					minX[n] = p.x + o.x - hx;
+					maxX[n] = p.x + o.x + hx;
+					minY[n] = p.y + o.y - hy;
+					maxY[n] = p.y + o.y + hy;
 					listens[n++] = Listens(box);
 				}
 			// Sweep along x; pairs are then put back in the order their colliders were added.

@@ -16,11 +16,11 @@ namespace UnityEngine
 		// World position = parent's world position + parent's lossy scale * localPosition.
 		public Vector3 position
 		{
-			get => _parent == null ? localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, localPosition);
-			set => localPosition = _parent == null ? value : Divide(value - _parent.position, _parent.lossyScale);
+			get => _parent is null ? localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, localPosition);
+			set => localPosition = _parent is null ? value : Divide(value - _parent.position, _parent.lossyScale);
 		}
 
-		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
+		public Vector3 lossyScale => _parent is null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
 		// Rotations are not composed along the hierarchy.
 		public Quaternion rotation { get => localRotation; set => localRotation = value; }
