@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using AppodealAds.Unity.Api;
+using Billing;
+using Host;
+using UnityEngine.Analytics;
+using Xunit;
+
+// The engine stand-in is static: one game at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the game as its users do, through the host's scene and commands, with the
+    /// stand-ins' test switches back at their defaults (ads loaded and watched, store unpaid).
+    /// </summary>
+    public static class TestGame
+    {
+        public static string NewSaveFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "monkey-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        public static Commands Start(string saveFolder = null)
+        {
+            Appodeal.SetLoadedForTests(true);
+            Appodeal.SetSkipForTests(false);
+            BillingStore.PayForTests(false);
+            Analytics.Events.Clear();
+            return Program.Start(saveFolder ?? NewSaveFolder());
+        }
+    }
+}
