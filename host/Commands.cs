@@ -83,6 +83,9 @@ namespace Host
                     EngineLoop.MouseDown(Find(arg));
                     EngineLoop.Step();
                     return "";
+                case "touch":
+                    Touch(arg);
+                    return "";
                 case "drag":
                     string[] names = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
                     if (names.Length < 2)
@@ -112,7 +115,7 @@ namespace Host
                     Quit = true;
                     return "";
                 default:
-                    return "unknown command: " + verb + " (show, objects, click, tap, drag, key, type, wait, pause, resume, quit)\n";
+                    return "unknown command: " + verb + " (show, objects, click, tap, touch, drag, key, type, wait, pause, resume, quit)\n";
             }
         }
 
@@ -140,6 +143,21 @@ namespace Host
             }
             EngineLoop.Step();
             return "";
+        }
+
+        // A finger down on a visible spot of the object and up again a frame later: a short tap.
+        void Touch(string name)
+        {
+            GameObject go = Find(name);
+            Vector2 spot = Grip(go) ?? throw new ArgumentException(name + " is covered by other objects");
+            var touch = new Touch { fingerId = 0, position = spot, deltaTime = EngineLoop.FrameStep, phase = TouchPhase.Began };
+            Input.SetTouch(touch);
+            EngineLoop.Step();
+            touch.phase = TouchPhase.Ended;
+            Input.SetTouch(touch);
+            EngineLoop.Step();
+            Input.ClearTouches();
+            EngineLoop.Step();
         }
 
         // One finger from a visible spot of the object to the other's place, over a second of frames.

@@ -185,7 +185,8 @@ namespace Host
             // Start order is creation order: each Start below finds what the earlier ones set up.
             Root("SaveManager").AddComponent<SaveManager>();
             Root("NotificationCenter").AddComponent<NotificationCenter>();
-            Root("TimeCounterManager").AddComponent<TimeCounterManager>();
+            // Network time (NTPTest) only when NTP_SERVER names a server; else the device clock.
+            Root("TimeCounterManager").AddComponent<TimeCounterManager>().isOffline = Environment.GetEnvironmentVariable("NTP_SERVER") == null;
             Root("LocalNotificationsManager").AddComponent<LocalNotificationsManager>();
             Root("LanguageController").AddComponent<LanguageController>();
             Root("UnityAnalyticsManager").AddComponent<UnityAnalyticsManager>();
@@ -196,7 +197,10 @@ namespace Host
             Particles();
             AdsController ads = Root("AdsController").AddComponent<AdsController>();
             List<PowerUpItemSO> powerUps = PowerUps();
-            ads.happyMonkeyPowerUp = powerUps[2];
+            // The ad's own Happy Monkey asset (the same id): the video pays for it, so it is free, with no last level.
+            ads.happyMonkeyPowerUp = ScriptableObject.Instantiate(powerUps[2]);
+            ads.happyMonkeyPowerUp.levelCoinPrices = new List<long> { 0 };
+            ads.happyMonkeyPowerUp.hasMaxLevel = false;
             List<MonkeySO> monkeys = Monkeys();
             List<MonkeyItemSO> items = MonkeyItems();
             PlanetsAndRooms();
@@ -392,13 +396,16 @@ namespace Host
 
                 GameObject popUp = Window("PlanetPopUp_" + i, null, "ClosePlanetPopUp_" + i, out GenericPopUpHandler popUpHandler);
                 Label(popUp, "PlanetPopUpTitle_" + i, "Planet " + (i + 1) + " is locked");
+                // A row per required order; its button gives the planet one monkey of that order.
+                PlanetBehaviour behaviour = null;
+                var rows = new List<LockedMonkeyBtn>();
                 foreach (int order in required[i])
                 {
-                    GameObject row = Child(popUp, "LockedMonkey_" + i + "_" + order);
-                    row.AddComponent<Image>();
-                    LockedMonkeyBtn locked = row.AddComponent<LockedMonkeyBtn>();
-                    locked.requiredMonkey = new Save.Monkey { monkeyOrder = order, amount = order == 1 ? 3 : 1 };
-                    locked.statusText = Label(row, "LockedMonkeyStatus_" + i + "_" + order);
+                    Button button = Btn(popUp, "LockedMonkey_" + i + "_" + order);
+                    LockedMonkeyBtn locked = button.gameObject.AddComponent<LockedMonkeyBtn>();
+                    button.onClick.AddListener(() => behaviour.ProvideMonkey(locked));
+                    rows.Add(locked);
+                    locked.statusText = Label(button.gameObject, "LockedMonkeyStatus_" + i + "_" + order);
                     locked.uknowMonkeySprite = Blank("UnknownMonkey");
                     locked.monkey1Sprites = Blanks("Monkey1State", 2);
                     locked.monkey6Sprites = Blanks("Monkey6State", 2);
@@ -412,9 +419,16 @@ namespace Host
                 planet.popUpHandler = popUpHandler;
                 planet.statusControl = handler;
                 planet.animatorController = new RuntimeAnimatorController { name = "Planet_" + i };
-                PlanetBehaviour behaviour = planetObject.AddComponent<PlanetBehaviour>();
+                behaviour = planetObject.AddComponent<PlanetBehaviour>();
                 behaviour.assignedPlanet = planet;
+                behaviour.requiredMonkeyOrders = required[i];
+                behaviour.lockedMonkeyButtons = rows.ToArray();
+                behaviour.rocketStartPosition = Child(popUp, "PlanetRocketStart_" + i).GetComponent<RectTransform>();
+                behaviour.rocketStartPosition.localPosition = new Vector3(0, -200, 0);
+                behaviour.rocketEndPosition = Child(popUp, "PlanetRocketEnd_" + i).GetComponent<RectTransform>();
+                behaviour.rocketEndPosition.localPosition = new Vector3(0, 200, 0);
                 behaviour.structure.saveReference.index = i;
+                behaviour.structure.currentRequieredMonkeyAmount = 1;
                 behaviour.structure.maxRequieredMonkeyAmount = 5;
                 planets.planets.Add(behaviour);
             }
@@ -719,7 +733,8 @@ namespace Host
         void Options()
         {
             GameObject window = Window("OptionsPanel", "OptionsButton", "CloseOptionsButton", out _);
-            OptionsManager options = Add<OptionsManager>(canvas, "OptionsManager");
+            // On the panel, so its OnEnable refreshes the login text and restore button at each opening.
+            OptionsManager options = window.AddComponent<OptionsManager>();
             options.content = window;
             options.musicImage = Btn(window, "MusicButton", options.ToggleMusic).GetComponent<Image>();
             options.fxImage = Btn(window, "FXButton", options.ToggleFX).GetComponent<Image>();
@@ -767,7 +782,7 @@ namespace Host
 
         void Tutorial()
         {
-            // Triggers: a tap on a hint, a tap on the box, a button's click, a new monkey.
+            // Triggers: a tap on a hint, a tap on the box, a button's click, a new monkey, a monkey given.
             TutorialElement Element(GameObject go, TriggerTutorialEvent trigger)
             {
                 TutorialElement element = go.AddComponent<TutorialElement>();
@@ -805,7 +820,7 @@ namespace Host
                 Clicked("CloseMonkeyShopButton"),
                 Hint("TutorialHint3", "Drag a monkey onto another of the same kind. Tap to continue.", typeof(TapTriggerTutorialEvent)),
                 Hint("TutorialMergeHint", "Merge your two monkeys!", typeof(NewMonkeyTriggerTutorialEvent)),
-                Hint("TutorialHintPlanet", "A new planet is waiting! Merge two special monkeys to launch a rocket. Tap to continue.", typeof(TapTriggerTutorialEvent)),
+                Hint("TutorialHintPlanet", "A new planet is waiting! Open it and give it a monkey it asks for.", typeof(RequestMonkeyTrigger)),
                 Hint("TutorialHintRocket", "Your rocket arrived! Open the planet selector to visit. Tap to continue.", typeof(TapTriggerTutorialEvent)),
             };
 
@@ -842,8 +857,6 @@ namespace Host
                 new TutorialPart { _tutorialSteps = new[] { Step("Idle", null), Step("New planet", "TutorialHintPlanet") } },
                 new TutorialPart { _tutorialSteps = new[] { Step("Idle", null), Step("Rocket arrived", "TutorialHintRocket") } },
             };
-            // TutorialManager checks the step index against this list, not the part's.
-            asset._tutorialSteps = asset._tutorialParts[0]._tutorialSteps;
 
             TutorialManager tutorial = Root("TutorialManager").AddComponent<TutorialManager>();
             tutorial._tutorialElements = elements;

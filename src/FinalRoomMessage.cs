@@ -16,6 +16,7 @@ public class FinalRoomMessage : MonoBehaviour
         this.arloText.text = LanguageManager.Instance.GetTextValue("THANKS_FOR_PLAYING.Key");
         // With the "#,#" format, zero gives an empty string rather than "0".
         this.monkeysDiscoveredText.text = MonkeyManager.Instance.TotalMonkeysDiscovered.ToString("#,#");
+        StartCoroutine(ChangeMessageCoroutine());
     }
 
     /// <summary>

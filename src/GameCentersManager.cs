@@ -1,4 +1,7 @@
 using System.Collections;
+using Misc;
+using Misc.Singletons;
+using PlayServices;
 using UnityEngine;
 
 public class GameCentersManager : MonoBehaviour
@@ -27,6 +30,17 @@ public class GameCentersManager : MonoBehaviour
 
 	public void LogInToPlatform()
 	{
+		PlatformSignIn.Authenticate(delegate(bool success)
+		{
+			if (success)
+			{
+				this.playerName = PlatformSignIn.PlayerName;
+				if (this.ConnectionSuccess != null)
+				{
+					this.ConnectionSuccess();
+				}
+			}
+		});
 	}
 
 	public void SaveDiamondsBoughtToCloud()
@@ -39,16 +53,21 @@ public class GameCentersManager : MonoBehaviour
 		this.GetDataFromGoogleCloud();
 	}
 
-	/// <summary>
-	/// Always false, so callers treat the player as never logged in.
-	/// </summary>
 	public bool CheckIfPlayersIsLoggedIn()
 	{
-		return false;
+		return PlatformSignIn.IsAuthenticated;
 	}
 
 	private void GetDataFromGoogleCloud()
 	{
+		CloudSavedGames.Load(cloudSaveGameName, delegate(byte[] data)
+		{
+			// Restored once: SaveBoughtDiamondsFile adds the whole bought total again.
+			if (data != null && !PersistentSingleton<SaveManager>.Instance.LoadHasRestoredPurchases())
+			{
+				PersistentSingleton<SaveManager>.Instance.SaveBoughtDiamondsFile(data);
+			}
+		});
 	}
 
 	private void SaveToGoogleCloud()
@@ -57,11 +76,15 @@ public class GameCentersManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This waits one rendered frame and then ends without saving anything.
+	/// Waits one rendered frame, then saves the bought-diamonds file to the cloud, if there is one.
 	/// </summary>
 	private IEnumerator MakeScreenshotAndSaveGameData()
 	{
 		yield return new WaitForEndOfFrame();
+		if (PersistentSingleton<SaveManager>.Instance.HasDiamondBoughtFile())
+		{
+			CloudSavedGames.Save(cloudSaveGameName, PersistentSingleton<SaveManager>.Instance.LoadBoughtDiamondsFile(), null);
+		}
 		yield break;
 	}
 

@@ -1,3 +1,4 @@
+using LocalNotifications;
 using SmartLocalization;
 using UnityEngine;
 
@@ -9,8 +10,7 @@ public class LocalNotificationsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The text is chosen by ID, with any unknown ID keeping the default title. Nothing is
-	/// scheduled with it.
+	/// The text is chosen by ID, with any unknown ID keeping the default title.
 	/// </summary>
 	public void ScheduleNotification(int notificationID, int time)
 	{
@@ -27,14 +27,17 @@ public class LocalNotificationsManager : MonoBehaviour
 				aText = LanguageManager.Instance.GetTextValue("SAD_MONKEY_NOTIFICATION.Key");
 				break;
 		}
+		this.SendAndroidNotification(notificationID, time, aText);
 	}
 
 	public void CancelNotification(int notificationID)
 	{
+		LocalNotificationScheduler.Cancel(notificationID);
 	}
 
 	public void SendAndroidNotification(int id, int time, string description)
 	{
+		LocalNotificationScheduler.Schedule(id, time, description);
 	}
 
 	public void SendIOSNotification(int id, int time, string description)

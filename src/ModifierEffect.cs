@@ -130,6 +130,12 @@ public class ModifierEffect : MonoBehaviour
                     // applied, on the reduced value set above.
                     ActivateEffect(0, referencedPowerUp.maxRemainingTime);
                 }                                
+                else
+                {
+                    // Ran out while away: restarted on 0, the timer ends at once.
+                    this.timeRemaining = 0;
+                    ActivateEffect(0, referencedPowerUp.maxRemainingTime);
+                }
             }           
         }
     }

@@ -4,6 +4,9 @@
 /// </summary>
 public static class NTPTest
 {
+    // "host" or "host:port"; NTP_SERVER sets it, so tests can use a local responder.
+    public static string server = System.Environment.GetEnvironmentVariable("NTP_SERVER") ?? "pool.ntp.org";
+
     public static System.DateTime now
     {
         get
@@ -19,8 +22,9 @@ public static class NTPTest
 
         try
         {
-            var addresses = System.Net.Dns.GetHostEntry("pool.ntp.org").AddressList;
-            var ipEndPoint = new System.Net.IPEndPoint(addresses[0], 123);
+            var hostAndPort = server.Split(':');
+            var addresses = System.Net.Dns.GetHostEntry(hostAndPort[0]).AddressList;
+            var ipEndPoint = new System.Net.IPEndPoint(addresses[0], hostAndPort.Length > 1 ? int.Parse(hostAndPort[1]) : 123);
             var socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
             socket.Connect(ipEndPoint);
             socket.ReceiveTimeout = 3000;

@@ -48,7 +48,8 @@ public class RocketsManager : MonoBehaviour
 
     private void InitRockets()
     {
-        for (int i = 0; i < rockets.Count; i++)
+        // Walked from the end: SendArrivedRockets removes the entry from rockets.
+        for (int i = rockets.Count - 1; i >= 0; i--)
         {
             // Each saved timeRemaining is reduced by the time spent offline. With 30 saved and 40
             // seconds offline the result is -10, so the rocket counts as already arrived.
@@ -56,12 +57,10 @@ public class RocketsManager : MonoBehaviour
             var remainigTime = rockets[i].timeRemaining - differenceTime;
             if (remainigTime > 0)
             {
-                // The rocket is resent with its saved timeRemaining, not the reduced value.
+                rockets[i].timeRemaining = remainigTime;
                 SendRocket(rockets[i]);
             } else
             {
-                // SendArrivedRockets removes the entry from rockets while this loop walks that
-                // same list by index.
                 SendArrivedRockets(rockets[i]);
             }
         }
@@ -97,9 +96,6 @@ public class RocketsManager : MonoBehaviour
         rocket.GetComponent<RocketController>().ActivateRocket(rocketStructure);
 
         currentRockets.Add(rocket);
-        // A new, empty RocketStructure is appended here on every send, in addition to the one
-        // CreateNewRocket already added.
-        rockets.Add(new RocketStructure());
 
         SendExistingRocketsInBar(rocketStructure.planetIndex);
         PersistentSingleton<EffectController>.Instance.PlayRocketUpUI();

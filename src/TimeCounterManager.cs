@@ -16,11 +16,11 @@ public class TimeCounterManager : MonoBehaviour
 
     /// <summary>
     /// Seconds between now and the last saved OfflineTime; with no saved time it uses now and
-    /// returns about 0.
+    /// returns 0.
     /// </summary>
     public float GetSecondsOffline()
     {
-        var currentTime = DateTime.Now;             //sirve para ponerle el ahora
+        var currentTime = DateTime.FromBinary(Convert.ToInt64(GetTime()));             //sirve para ponerle el ahora
 
 
         string binaryToDate = PlayerPrefs.GetString("OfflineTime");
@@ -28,7 +28,7 @@ public class TimeCounterManager : MonoBehaviour
         if(string.IsNullOrEmpty(binaryToDate))
         {
             // Stored as DateTime.ToBinary text, so it must be parsed back with FromBinary.
-            binaryToDate = DateTime.Now.ToBinary().ToString();
+            binaryToDate = currentTime.ToBinary().ToString();
         }
 
         long longDate = Int64.Parse(binaryToDate);
@@ -57,7 +57,7 @@ public class TimeCounterManager : MonoBehaviour
             // Stays empty until the first pause, so resuming at launch pays nothing.
             if (timeWhenPaused != string.Empty)
             {
-                var currentTime = DateTime.Now;
+                var currentTime = DateTime.FromBinary(Convert.ToInt64(GetTime()));
 
                 var longDate = Convert.ToInt64(timeWhenPaused);
                 DateTime lastJackpotDate = DateTime.FromBinary(longDate);

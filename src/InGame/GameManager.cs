@@ -240,6 +240,10 @@ namespace InGame
 
 		public void SaveToCloud()
 		{
+			if (GameCentersManager.instance.CheckIfPlayersIsLoggedIn())
+			{
+				GameCentersManager.instance.SaveDiamondsBoughtToCloud();
+			}
 		}
 
 		private IEnumerator SaveToCloudCoroutine()

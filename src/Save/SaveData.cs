@@ -46,6 +46,7 @@ namespace Save
         public bool isUnlocked;
         public int queueMonkeys;
         public int currentRequiredMonkeysAmount;
+        public List<Monkey> providedMonkeys = new List<Monkey>();
     }
 
     [Serializable]

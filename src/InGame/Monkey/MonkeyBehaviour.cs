@@ -314,6 +314,8 @@ namespace InGame.Monkey
         void ResetParameters()
         {
             _beingDrag = false;
+            hasBeenTapped = false;
+            acumTime = 0;
             _spriteRenderer.sprite = null;
             transform.localScale = Vector3.one;
             // Order 0 makes a deactivated instance stop matching any real order in later lookups.

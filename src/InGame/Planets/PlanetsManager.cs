@@ -40,6 +40,7 @@ namespace InGame.Planets
             foreach (PlanetBehaviour planet in planets)
             {
                 planet.structure.saveReference.isUnlocked = planet.isUnlocked;
+                planet.structure.saveReference.currentRequiredMonkeysAmount = planet.structure.currentRequieredMonkeyAmount;
                 unlockedPlanets.planetReferences.Add(planet.structure.saveReference);
             }
 

@@ -236,6 +236,7 @@ namespace InGame.RoomLevel
                 if (monkeyReferenced != null)
                 {
                     room.UpdateMonkeyReference(monkeyOrder, -1);
+                    NotificationCenter.Instance.PostNotification(this, NotificationKeys.OnMonkeyProvided.ToString());
 
                     return true;
                 }

@@ -156,8 +156,7 @@ namespace InGame.Tutorial
 
 		private void OnTutorialEventAction()
 		{
-			// Checks the top-level step list, not the current part's.
-			if (_stepIndex >= _tutorialAsset._tutorialSteps.Length)
+			if (_stepIndex >= _tutorialAsset._tutorialParts[_partIndex]._tutorialSteps.Length)
 			{
 				return;
 			}

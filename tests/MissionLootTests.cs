@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using AppodealAds.Unity.Api;
+using Host;
+using InGame;
+using InGame.RoomLevel;
+using UnityEngine;
+using UnityEngine.Analytics;
+using Xunit;
+
+namespace Tests
+{
+    public class MissionLootTests
+    {
+        static string Row(string name, int i) => name + (i > 0 ? "#" + (i + 1) : "");
+
+        static decimal Diamonds => GameManager.Instance.currentDiamonds;
+
+        // The open reward pop-up's "VALUE TYPE", claimed: the balance it names grows by VALUE.
+        static string ClaimShownReward(Commands game, string screen)
+        {
+            Match reward = Regex.Match(screen, @"RewardText: (\d+) (Coins|Diamond)\n");
+            Assert.True(reward.Success, screen);
+            bool coins = reward.Groups[2].Value == "Coins";
+            decimal before = coins ? GameManager.Instance.currentCoins : Diamonds;
+            Assert.Contains("RewardPopUp", screen);
+            game.Run("click ClaimRewardButton");
+            Assert.DoesNotContain("RewardPopUp", game.Run("show"));
+            Assert.Equal(before + int.Parse(reward.Groups[1].Value), coins ? GameManager.Instance.currentCoins : Diamonds);
+            return reward.Groups[1].Value + " " + reward.Groups[2].Value;
+        }
+
+        [Fact]
+        public void J16_MissionTakesMonkeysFromRoomsPaysEachRowOnceThenTheWholeReward()
+        {
+            Commands game = TestGame.Start();
+            // The observer a tutorial step uses for a provided monkey.
+            new GameObject("ProvidedTrigger").AddComponent<RequestMonkeyTrigger>();
+            DailyRewardStructure mission = DailyRewardManager.instance.CurrentDailyReward;
+            var rows = mission.requiredMonkeys;
+            string screen = game.Run("click DailyMissionsButton");
+            Assert.Contains("MissionRewardText: X " + mission.diamondsReward + "\n", screen);
+            Assert.Contains("MissionRowProgress: 0/" + rows[0].amount + "\n", screen);
+            Assert.Contains("button ClaimMissionButton: off\n", screen);
+            // No such monkey in the rooms: refused.
+            Assert.Contains("storeProhibed", game.Run("click MissionRow(Clone)"));
+
+            Room room = game.Scene.Get<Room>("Room0");
+            for (int r = 0; r < rows.Count; r++)
+            {
+                for (int i = 0; i <= rows[r].amount; i++) room.CreateMonkeyByOrder(rows[r].monkeyOrder);
+                for (int i = 1; i <= rows[r].amount; i++)
+                {
+                    string output = game.Run("click " + Row("MissionRow(Clone)", r));
+                    Assert.Contains("OnMonkeyProvided enter", output);
+                    Assert.Contains("MissionRowProgress: " + i + "/" + rows[r].amount + "\n", output);
+                }
+                // A complete row takes no more: the extra monkey stays.
+                Assert.Contains("storeProhibed", game.Run("click " + Row("MissionRow(Clone)", r)));
+                Assert.Contains("order " + rows[r].monkeyOrder + " x1", game.Run("show"));
+
+                decimal before = Diamonds;
+                game.Run("click " + Row("MissionRowClaimButton", r));
+                game.Run("click " + Row("MissionRowClaimButton", r));
+                Assert.Equal(before + rows[r].diamondReward, Diamonds);
+            }
+
+            decimal beforeAll = Diamonds;
+            screen = game.Run("click ClaimMissionButton");
+            Assert.Equal(beforeAll + mission.diamondsReward, Diamonds);
+            Assert.NotSame(mission, DailyRewardManager.instance.CurrentDailyReward);
+            Assert.Contains("MissionRowProgress: 0/", screen);
+            Assert.Contains("button ClaimMissionButton: off\n", screen);
+        }
+
+        [Fact]
+        public void J16_MissionKeptAcrossRestartLessOfflineTimeAndReplacedWhenExpired()
+        {
+            string folder = TestGame.NewSaveFolder();
+            Commands game = TestGame.Start(folder);
+            foreach (string line in new[] { "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
+                "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1" })
+            {
+                game.Run(line);
+            }
+            DailyRewardStructure mission = DailyRewardManager.instance.CurrentDailyReward;
+            game.Scene.Get<Room>("Room0").CreateMonkeyByOrder(mission.requiredMonkeys[0].monkeyOrder);
+            game.Run("click DailyMissionsButton");
+            game.Run("click MissionRow(Clone)");
+            float left = DailyRewardManager.instance.RemainingTime;
+            game.Run("quit");
+
+            game = TestGame.Start(folder);
+            Assert.Equal(mission.id, DailyRewardManager.instance.CurrentDailyReward.id);
+            Assert.InRange(DailyRewardManager.instance.RemainingTime, left - 5, left - 1e-4f);
+            Assert.Contains("MissionRowProgress: 1/" + mission.requiredMonkeys[0].amount + "\n", game.Run("click DailyMissionsButton"));
+            game.Run("quit");
+
+            // Away for longer than the mission had left.
+            PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddDays(-2).ToBinary().ToString());
+            game = TestGame.Start(folder);
+            DailyRewardStructure next = DailyRewardManager.instance.CurrentDailyReward;
+            Assert.NotEqual(mission.id, next.id);
+            Assert.Equal(next.timeToComplete, DailyRewardManager.instance.RemainingTime);
+            Assert.DoesNotContain("MissionRowProgress: 1/", game.Run("click DailyMissionsButton"));
+        }
+
+        [Fact]
+        public void J17_LootBoxByThreeDiamondsAnyTimeAndByAdThenCountdown()
+        {
+            Commands game = TestGame.Start();
+            string screen = game.Run("click LootBoxButton");
+            Assert.Contains("button LootBoxClaimButton: on\n", screen);
+            Assert.Contains("button LootBoxDiamondButton: off\n", screen);
+            // Too few diamonds: refused, even when called past the button.
+            LootBoxManager.instance.ReclaimLootBoxWithDiamonds();
+            Assert.Empty(Analytics.Events.Where(e => e.name == "Use LootBox"));
+            GameManager.Instance.UpdateDiamonds(3);
+            Assert.Contains("button LootBoxDiamondButton: on\n", game.Run("wait 0.1"));
+            screen = game.Run("click LootBoxDiamondButton");
+            Assert.Equal(0, Diamonds);
+            ClaimShownReward(game, screen);
+
+            Appodeal.SetLoadedForTests(false);
+            Assert.Contains("NoConnectionScreen: ", game.Run("click LootBoxClaimButton"));
+            Assert.True(LootBoxManager.instance.CanReclaimLootBox);
+            Appodeal.SetLoadedForTests(true);
+            screen = game.Run("click LootBoxClaimButton");
+            Assert.Contains("LootBoxTimeText: 00:10:00\n", screen);
+            Assert.Contains("button LootBoxClaimButton: off\n", screen);
+            ClaimShownReward(game, screen);
+            Assert.Equal(2, Analytics.Events.Count(e => e.name == "Use LootBox"));
+            Assert.DoesNotContain("LootBoxClaimButton", game.Run("wait 599"));
+            Assert.Contains("button LootBoxClaimButton: on\n", game.Run("wait 1.1"));
+        }
+
+        [Fact]
+        public void J18_FlyingMonkeyFliesEvery7To14MinutesAndATapGivesTheScriptedRewards()
+        {
+            Commands game = TestGame.Start();
+            Transform flyer = game.Scene["FlyingMonkey"].transform;
+            Vector3 start = flyer.position;
+            Assert.DoesNotContain("flyingMonkey", game.Run("wait 419"));
+            Assert.Contains("sound FlyingMonkeyController: flyingMonkey\n", game.Run("wait 421"));
+            Assert.NotEqual(start.x, flyer.position.x);
+
+            // Catches 0, 2 and 5 are scripted; until six, the late rewards are swapped away.
+            var shown = Enumerable.Range(0, 6).Select(i => ClaimShownReward(game, game.Run("click FlyingMonkey"))).ToList();
+            Assert.Equal(start, flyer.position);
+            Assert.Equal(new[] { "50 Diamond", "5 Diamond", "3 Diamond" }, new[] { shown[0], shown[2], shown[5] });
+            Assert.DoesNotContain(shown, s => s == "10 Diamond" || s == "20 Diamond");
+
+            Appodeal.SetLoadedForTests(false);
+            string screen = game.Run("click FlyingMonkey");
+            Assert.Contains("NoConnectionScreen: ", screen);
+            Assert.DoesNotContain("RewardPopUp", screen);
+        }
+
+        [Fact]
+        public void J29_InfoPopUpShowsOneScreenPerNameAndGenericPopUpsToggle()
+        {
+            Commands game = TestGame.Start();
+            Appodeal.SetLoadedForTests(false);
+            string screen = game.Run("click HappyMonkeyAdButton");
+            Assert.Contains("popups: InfoPopUp\n", screen);
+            Assert.Contains("NoConnectionScreen: ", screen);
+            foreach (string name in new[] { "UploadFail", "UploadSuccess", "Facebook", "Other" })
+            {
+                InfoPopUp.instance.OpenInfoPopUp(name);
+                string[] shownScreens = game.Run("show").Split('\n').Where(l => l.Contains("Screen: ")).ToArray();
+                Assert.Equal(name == "Other" ? 0 : 1, shownScreens.Length);
+                Assert.True(InfoPopUp.instance.isShowing);
+            }
+            Assert.Contains("popups: none\n", game.Run("click CloseInfoButton"));
+
+            Assert.Contains("popups: DailyMissionsPanel\n", game.Run("click DailyMissionsButton"));
+            Assert.Contains("popups: none\n", game.Run("click DailyMissionsButton"));
+            Planet planet = game.Scene.Get<Planet>("Planet_0");
+            planet.changePopUpStatus();
+            Assert.Contains("popups: PlanetPopUp_0\n", game.Run("show"));
+            planet.changePopUpStatus();
+            Assert.Contains("popups: none\n", game.Run("show"));
+        }
+
+        [Fact]
+        public void J32_HappyMonkeyAdButtonRestsForEightSeconds()
+        {
+            Commands game = TestGame.Start();
+            Assert.Contains("button HappyMonkeyAdButton: off\n", game.Run("click HappyMonkeyAdButton"));
+            Assert.DoesNotContain("HappyMonkeyAdButton", game.Run("wait 7.9"));
+            Assert.Contains("button HappyMonkeyAdButton: on\n", game.Run("wait 0.2"));
+        }
+    }
+}

@@ -1,0 +1,255 @@
+using System;
+using System.Text.RegularExpressions;
+using AppodealAds.Unity.Api;
+using Host;
+using InGame;
+using Misc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class PowerUpTests
+    {
+        static readonly string[] FirstPart =
+        {
+            "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
+            "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1",
+        };
+
+        // A game past the tutorial's first part (2906 coins, one monkey earning 2 a second), power-up shop open.
+        static Commands Played(string folder)
+        {
+            Commands game = TestGame.Start(folder);
+            foreach (string line in FirstPart) game.Run(line);
+            game.Run("click PowerUpShopButton");
+            return game;
+        }
+
+        // The app was last closed this many seconds ago.
+        static void AwayFor(int seconds) =>
+            PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddSeconds(-seconds).ToBinary().ToString());
+
+        static decimal Coins(Commands game) => game.Scene.Get<GameManager>("GameManager").currentCoins;
+
+        static int Left(Commands game, string effect) => game.Scene.Get<ModifierEffect>(effect).GetTimeRemaining();
+
+        static int Number(string screen, string name) => int.Parse(Regex.Match(screen, name + @": (\d+)\n").Groups[1].Value);
+
+        [Fact]
+        public void J8_BuyingPowerUpsTakesMoneyRunsTimerRaisesLevelUntilMax()
+        {
+            Commands game = Played(null);
+            decimal coins = Coins(game);
+            string output = game.Run("click BuyPowerUpCoins_HappyMonkey");
+            Assert.Equal(coins - 500, Coins(game));
+            Assert.Contains("Notification 2 in 300 s", output);
+            Assert.Contains("HappyMonkeyTimeText: 00:05:00\n", output);
+            Assert.Contains("PowerUpCoinsPrice_HappyMonkey: 2K\n", output);
+            Assert.Contains("PowerUpDiamondsPrice_HappyMonkey: 10\n", output);
+            Assert.Contains("PowerUpDuration_HappyMonkey: 00:10:00hrs\n", output);
+            Assert.Contains("sound UIFXSource: buyPowerUp\n", output);
+
+            // No diamonds: refused and red; the colours follow the balance within a second.
+            Text diamondPrice = game.Scene.Get<Text>("PowerUpDiamondsPrice_HappyMonkey");
+            Assert.Contains("sound UIFXSource: storeProhibed\n", game.Run("click BuyPowerUpDiamonds_HappyMonkey"));
+            Assert.Equal(Color.red, diamondPrice.color);
+            game.Scene.Get<GameManager>("GameManager").UpdateDiamonds(100);
+            game.Run("wait 1");
+            Assert.Equal(Color.white, diamondPrice.color);
+
+            // Bought again while running: the time stacks.
+            output = game.Run("click BuyPowerUpDiamonds_HappyMonkey");
+            Assert.Contains("diamonds: 90\n", output);
+            Assert.Contains("HappyMonkeyTimeText: 00:09:59\n", output);
+            Assert.Contains("PowerUpCoinsPrice_HappyMonkey: 8K\n", output);
+
+            game.Scene.Get<GameManager>("GameManager").UpdateCoins(100000);
+            coins = Coins(game);
+            game.Run("click BuyPowerUpCoins_HappyMonkey");
+            Assert.Equal(coins - 8000, Coins(game));
+            // The last level is reached: nothing more is sold, the prices turn grey.
+            output = game.Run("click BuyPowerUpCoins_HappyMonkey") + game.Run("click BuyPowerUpDiamonds_HappyMonkey");
+            Assert.Contains("sound UIFXSource: storeProhibed\n", output);
+            Assert.DoesNotContain("coins:", output);
+            Assert.DoesNotContain("diamonds:", output);
+            Assert.Equal(Color.grey, game.Scene.Get<Text>("PowerUpCoinsPrice_HappyMonkey").color);
+            Assert.Equal(Color.grey, diamondPrice.color);
+        }
+
+        [Fact]
+        public void J8_StackedTimeIsCappedAtTheMaximum()
+        {
+            Commands game = Played(null);
+            AdsController ads = game.Scene.Get<AdsController>("AdsController");
+            for (int i = 0; i < 7; i++)
+            {
+                ads.HappyMonkeyAd();
+                game.Run("wait 0.1");
+            }
+            Assert.Equal(1800, Left(game, "HappyMonkeyEffect"));
+        }
+
+        [Fact]
+        public void J9_HappyMonkeyFromAnAdDoublesTheCoinRateWhileTheFrameShowsTimeLeft()
+        {
+            Commands game = Played(null);
+            Assert.DoesNotContain("HappyMonkeyTimeText", game.Run("show"));
+            game.Run("wait 1");
+            decimal before = Coins(game);
+            string output = game.Run("click HappyMonkeyAdButton");
+            Assert.Contains("HappyMonkeyTimeText: 00:05:00\n", output);
+            Assert.Equal(before, Coins(game));
+            game.Run("wait 1");
+            Assert.Equal(before + 4, Coins(game));
+            Assert.Contains("HappyMonkeyTimeText: 00:04:5", game.Run("wait 1"));
+            Assert.Contains("HappyMonkeyTimeText: (gone)\n", game.Run("wait 300"));
+            before = Coins(game);
+            game.Run("wait 1");
+            Assert.Equal(before + 2, Coins(game));
+        }
+
+        [Fact]
+        public void J10_MiracleOfLifeSpawnsContainersThatHatchAndAreKept()
+        {
+            string folder = TestGame.NewSaveFolder();
+            Commands game = Played(folder);
+            // The first level already shortens the spawn time: 8.5 s, then 7 s.
+            Assert.Contains("PowerUpDuration_MiracleOfLife: 7sec\n", game.Run("click BuyPowerUpCoins_MiracleOfLife"));
+            Assert.DoesNotContain("containers", game.Run("wait 6.9"));
+            Assert.Contains("room 0 monkeys: order 2 x1; containers 1\n", game.Run("wait 0.2"));
+            Assert.Contains("containers 2\n", game.Run("wait 7"));
+            game.Run("quit");
+
+            game = TestGame.Start(folder);
+            Assert.Contains("room 0 monkeys: order 2 x1; containers 2\n", game.Run("show"));
+            Assert.Contains("room 0 monkeys: order 2 x1, order 1 x1; containers 1\n", game.Run("tap Container_Room0"));
+        }
+
+        [Fact]
+        public void J10_SpawnTimeFallsWithLevelsDownTo4()
+        {
+            Commands game = Played(null);
+            game.Scene.Get<GameManager>("GameManager").UpdateCoins(100000);
+            game.Run("click BuyPowerUpCoins_MiracleOfLife");
+            game.Run("click BuyPowerUpCoins_MiracleOfLife");
+            Assert.Contains("PowerUpDuration_MiracleOfLife: 4sec\n", game.Run("click BuyPowerUpCoins_MiracleOfLife"));
+            Assert.DoesNotContain("containers", game.Run("wait 3.9"));
+            Assert.Contains("containers 1\n", game.Run("wait 0.2"));
+        }
+
+        [Fact]
+        public void J11_TheSafePaysTheOfflineSecondsInItsPopUpAndAnAdDoublesThemOnce()
+        {
+            string folder = TestGame.NewSaveFolder();
+            Commands game = Played(folder);
+            game.Run("click BuyPowerUpCoins_TheSafe");
+            decimal coins = Coins(game);
+            game.Run("quit");
+            AwayFor(100);
+
+            game = TestGame.Start(folder);
+            string screen = game.Run("show");
+            Assert.Contains("popups: TheSafePopUp\n", screen);
+            int paid = Number(screen, "SafeQuantityText");
+            Assert.InRange(paid, 200, 204);
+            Assert.Equal(coins + paid, Coins(game));
+            Assert.Contains("result: Finished", game.Run("click DuplicateSafeButton"));
+            Assert.Equal(coins + 2 * paid, Coins(game));
+            Assert.Contains("DuplicateSafeButton is not interactable", game.Run("click DuplicateSafeButton"));
+            Assert.Equal(coins + 2 * paid, Coins(game));
+        }
+
+        // Seconds the safe and Happy Monkey had left at close, away 100 s: the coins paid (2 a second, doubled while happy).
+        [Theory]
+        [InlineData(3000, 0, 200)]
+        [InlineData(50, 0, 100)]
+        [InlineData(3000, 50, 300)]
+        [InlineData(0, 0, 0)]
+        public void J11_OfflineCoinsFollowTheSafeAndHappyMonkeyAndTheSafeIsReArmed(int safeLeft, int happyLeft, int coins)
+        {
+            string folder = TestGame.NewSaveFolder();
+            Commands game = Played(folder);
+            game.Run("click BuyPowerUpCoins_TheSafe");
+            game.Run("click BuyPowerUpCoins_HappyMonkey");
+            SaveManager.Instance.UpdateRemainingTimeOfPowerUp(1, safeLeft);
+            SaveManager.Instance.UpdateRemainingTimeOfPowerUp(3, happyLeft);
+            decimal before = Coins(game);
+            game.Run("quit");
+            AwayFor(100);
+
+            game = TestGame.Start(folder);
+            string screen = game.Run("show");
+            // The restart itself may add a second away.
+            Assert.InRange(Coins(game) - before, coins, coins > 0 ? coins + 4 : 0);
+            Assert.Contains(coins > 0 ? "popups: TheSafePopUp\n" : "popups: none\n", screen);
+            // A safe that ran out while away starts again with its levelled duration.
+            int left = safeLeft > 100 ? safeLeft - 100 : 7200;
+            Assert.InRange(Left(game, "TheSafeEffect"), left - 1, left);
+        }
+
+        [Fact]
+        public void J11_OnResumeTheSafePaysThePauseAndASkippedOrMissingAdDoublesNothing()
+        {
+            Commands game = Played(null);
+            game.Run("click BuyPowerUpCoins_TheSafe");
+            game.Run("pause");
+            AwayFor(60);
+            decimal before = Coins(game);
+            string output = game.Run("resume");
+            Assert.Contains("TheSafePopUp", output);
+            Assert.Contains("SafeQuantityText: 120\n", output);
+            Assert.Equal(before + 120, Coins(game));
+
+            Appodeal.SetLoadedForTests(false);
+            Assert.Contains("NoConnectionScreen: No connection", game.Run("click DuplicateSafeButton"));
+            Appodeal.SetLoadedForTests(true);
+            Appodeal.SetSkipForTests(true);
+            Assert.Contains("SafeQuantityText: (gone)\n", game.Run("click DuplicateSafeButton"));
+            Assert.Equal(before + 120, Coins(game));
+        }
+
+        [Fact]
+        public void J12_TimersLoseTheOfflineSecondsAcrossARestartAndAPause()
+        {
+            string folder = TestGame.NewSaveFolder();
+            Commands game = Played(folder);
+            game.Run("click BuyPowerUpCoins_HappyMonkey");
+            game.Run("click BuyPowerUpCoins_Speedster");
+            game.Run("wait 10");
+            game.Run("quit");
+            AwayFor(100);
+
+            game = TestGame.Start(folder);
+            Assert.InRange(Left(game, "HappyMonkeyEffect"), 189, 191);
+            Assert.InRange(Left(game, "SpeedsterEffect"), 189, 191);
+            Assert.Contains("HappyMonkeyTimeText: 00:03:1", game.Run("show"));
+            game.Run("pause");
+            AwayFor(150);
+            game.Run("resume");
+            Assert.InRange(Left(game, "HappyMonkeyEffect"), 39, 41);
+            // A timer that ran out while away is not restarted.
+            game.Run("pause");
+            AwayFor(1000);
+            game.Run("resume");
+            game.Run("wait 1");
+            Assert.DoesNotContain("HappyMonkeyTimeText", game.Run("show"));
+        }
+
+        // The Happy Monkey ad: a finished video grants it, a skipped one doesn't, none loaded shows NoConnection.
+        [Theory]
+        [InlineData(true, false, "HappyMonkeyTimeText: 00:05:00\n")]
+        [InlineData(true, true, "result: Skipped")]
+        [InlineData(false, false, "NoConnectionScreen: No connection")]
+        public void J19_AdRewardsOnlyAFinishedVideo(bool loaded, bool skipped, string shown)
+        {
+            Commands game = Played(null);
+            Appodeal.SetLoadedForTests(loaded);
+            Appodeal.SetSkipForTests(skipped);
+            string output = game.Run("click HappyMonkeyAdButton");
+            Assert.Contains(shown, output);
+            Assert.Equal(loaded && !skipped ? 300 : 0, Left(game, "HappyMonkeyEffect"));
+        }
+    }
+}
