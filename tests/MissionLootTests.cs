@@ -79,11 +79,7 @@ namespace Tests
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
-            foreach (string line in new[] { "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
-                "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1" })
-            {
-                game.Run(line);
-            }
+            TestGame.FinishTutorial(game);
             DailyRewardStructure mission = DailyRewardManager.instance.CurrentDailyReward;
             game.Scene.Get<Room>("Room0").CreateMonkeyByOrder(mission.requiredMonkeys[0].monkeyOrder);
             game.Run("click DailyMissionsButton");

@@ -14,11 +14,7 @@ namespace Tests
 {
     public class MonkeyTests
     {
-        static readonly string[] FirstPart =
-        {
-            "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
-            "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1", "click CloseNewMonkeyButton",
-        };
+        static readonly string[] FirstPart = TestGame.FirstTutorialPart.Append("click CloseNewMonkeyButton").ToArray();
 
         // Past the tutorial's first part: one monkey of order 2 in room 0, earning 2 a second.
         static Commands Played()

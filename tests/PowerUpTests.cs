@@ -12,17 +12,11 @@ namespace Tests
 {
     public class PowerUpTests
     {
-        static readonly string[] FirstPart =
-        {
-            "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
-            "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1",
-        };
-
         // A game past the tutorial's first part (2906 coins, one monkey earning 2 a second), power-up shop open.
         static Commands Played(string folder)
         {
             Commands game = TestGame.Start(folder);
-            foreach (string line in FirstPart) game.Run(line);
+            TestGame.FinishTutorial(game);
             game.Run("click PowerUpShopButton");
             return game;
         }

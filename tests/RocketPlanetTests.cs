@@ -18,8 +18,7 @@ namespace Tests
         {
             UnityEngine.Random.InitState(8);
             Commands game = TestGame.Start(folder);
-            Run(game, "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
-                "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1");
+            TestGame.FinishTutorial(game);
             return game;
         }
 

@@ -9,8 +9,6 @@ namespace Tests
 {
     public class SaveLoadTests
     {
-        static readonly string[] Tutorial = { "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1" };
-
         static void Play(Commands game, params string[] lines)
         {
             foreach (string line in lines)
@@ -37,7 +35,7 @@ namespace Tests
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
-            Play(game, Tutorial);
+            Play(game, TestGame.FirstTutorialPart);
             // Two monkeys of order 6 (max order), coins for the shops, a pack of diamonds bought.
             Play(game, "key Space", "key Space", "click CloseNewMonkeyButton", "wait 30", "click MonkeyShopButton", "click BuyMonkeyButton_1",
                 "click CloseMonkeyShopButton", "click PowerUpShopButton", "click BuyPowerUpCoins_MiracleOfLife", "click BuyPowerUpCoins_HappyMonkey",
@@ -72,7 +70,7 @@ namespace Tests
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
-            Play(game, Tutorial);
+            Play(game, TestGame.FirstTutorialPart);
             // Planet 1 given the monkeys it asks for, then two special monkeys merged: a rocket flies.
             Play(game, "key Space", "key Space", "key Space", "click CloseNewMonkeyButton", "click MonkeyShopButton", "click BuyMonkeyButton_1",
                 "click CloseMonkeyShopButton", "click PlanetBarButton", "click LockedMonkey_0_1", "click LockedMonkey_0_6", "click ClosePlanetPopUp_0",

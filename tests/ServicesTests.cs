@@ -32,11 +32,8 @@ namespace Tests
 
         static void FinishTutorial(Commands game)
         {
-            foreach (string line in new[] { "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
-                "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1", "wait 2" })
-            {
-                game.Run(line);
-            }
+            TestGame.FinishTutorial(game);
+            game.Run("wait 2");
         }
 
         static string Cloud(string folder) => Path.Combine(folder, "cloud", "MonkeyNautsDiamonds");

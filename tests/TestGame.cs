@@ -24,6 +24,18 @@ namespace Tests
             return folder;
         }
 
+        /// <summary>The commands that play tutorial part 0 to its end (the README's walk-through).</summary>
+        public static readonly string[] FirstTutorialPart =
+        {
+            "tap TutorialBabyBox", "tap TutorialHint2", "click MonkeyShopButton", "click BuyMonkeyButton_1",
+            "click CloseMonkeyShopButton", "tap TutorialHint3", "drag Monkey_Room0_1 Monkey_Room0_1",
+        };
+
+        public static void FinishTutorial(Commands game)
+        {
+            foreach (string line in FirstTutorialPart) game.Run(line);
+        }
+
         public static Commands Start(string saveFolder = null)
         {
             Appodeal.SetLoadedForTests(true);
