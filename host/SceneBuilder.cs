@@ -36,22 +36,6 @@ namespace Host
         public T Get<T>(string name) => this[name] ? this[name].GetComponent<T>() : default;
     }
 
-    /// <summary>
-    /// A button's call kept as component data, as Unity keeps persistent calls: Instantiate aims a
-    /// copy's call at the copy, and each copy gets its own onClick.
-    /// </summary>
-    public class ClickCall : MonoBehaviour
-    {
-        public UnityAction call;
-
-        private void Awake()
-        {
-            Button button = GetComponent<Button>();
-            button.onClick = new Button.ButtonClickedEvent();
-            button.onClick.AddListener(() => call());
-        }
-    }
-
     public class SceneBuilder
     {
         readonly Scene scene = new Scene();
@@ -584,17 +568,16 @@ namespace Host
             // A row the UI copies for each required monkey.
             GameObject rowPrefab = Prefab("MissionRow", true);
             rowPrefab.AddComponent<Image>();
-            rowPrefab.AddComponent<Button>();
+            Button rowButton = rowPrefab.AddComponent<Button>();
             DailyRewardRequirement row = rowPrefab.AddComponent<DailyRewardRequirement>();
-            rowPrefab.AddComponent<ClickCall>().call = row.RequestMonkey;
+            rowButton.onClick.AddListener(row.RequestMonkey);
             row.diamondRewardText = Label(rowPrefab, "MissionRowDiamonds");
             row.monkeyImage = Add<Image>(rowPrefab, "MissionRowMonkey");
             row.requiredMonkeysText = Label(rowPrefab, "MissionRowProgress");
             row.slideImage = Add<Image>(rowPrefab, "MissionRowSlider");
             row.reclaimButton = Child(rowPrefab, "MissionRowClaimButton");
             row.reclaimButton.AddComponent<Image>();
-            row.reclaimButton.AddComponent<Button>();
-            row.reclaimButton.AddComponent<ClickCall>().call = row.ClaimReward;
+            row.reclaimButton.AddComponent<Button>().onClick.AddListener(row.ClaimReward);
             row.arrowImage = Add<Image>(rowPrefab, "MissionRowClaimed", false).gameObject;
             row.numberText = Label(rowPrefab, "MissionRowNumber").gameObject;
             row.allMonkeysSprites = monkeys.Select(m => m.sprite).ToArray();
