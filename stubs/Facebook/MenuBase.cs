@@ -5,8 +5,6 @@ namespace Facebook.Unity.Example
 {
 	public abstract class MenuBase : MonoBehaviour
 	{
-		public IResult LastResult { get; private set; }
-
 		public string LastResponse { get; private set; }
 
 		protected abstract void GetGui();
@@ -26,7 +24,6 @@ namespace Facebook.Unity.Example
 
 		protected void HandleResult(IResult result)
 		{
-			LastResult = result;
 			if (result == null) LastResponse = "Null Response";
 			else if (!string.IsNullOrEmpty(result.Error)) LastResponse = "Error Response: " + result.Error;
 			else if (result.Cancelled) LastResponse = "Cancelled Response: " + result.RawResult;

@@ -13,8 +13,6 @@ namespace PlayServices
 
 		public static string PlayerName => playerName;
 
-		public static void SetLocalPlayerName(string n) { playerName = n; }
-
 		public static void Authenticate(Action<bool> onDone)
 		{
 			IsAuthenticated = true;

@@ -9,14 +9,9 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject?.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
 		// Engine hooks: added to an object, its object became active / inactive in the hierarchy, copied by Instantiate.
@@ -40,8 +35,6 @@ namespace UnityEngine
 				if (gameObject != null && gameObject.activeInHierarchy) EnabledChanged(value);
 			}
 		}
-
-		public bool isActiveAndEnabled => isEnabled && gameObject != null && gameObject.activeInHierarchy;
 
 		internal virtual void EnabledChanged(bool on) { }
 	}
@@ -98,15 +91,9 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) => Coroutine.Stop(this, c => c.methodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(this, c => c.routine == routine);
-		public void StopCoroutine(Coroutine routine) => Coroutine.Stop(this, c => c == routine);
 		public void StopAllCoroutines() => Coroutine.Stop(this, c => true);
 
 		public void Invoke(string methodName, float time) => EngineLoop.invokes.Add(new EngineLoop.Invocation { target = this, methodName = methodName, due = Time.now + time });
-		public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.target == this);
-		public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.target == this && i.methodName == methodName);
-		public bool IsInvoking() => EngineLoop.invokes.Exists(i => i.target == this);
-		public bool IsInvoking(string methodName) => EngineLoop.invokes.Exists(i => i.target == this && i.methodName == methodName);
 
 		public static void print(object message) => Debug.Log(message);
 	}

@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
 
 		public bool pointerOverUI;
 
-		public bool IsPointerOverGameObject() => pointerOverUI;
 		public bool IsPointerOverGameObject(int pointerId) => pointerOverUI;
 
 		void OnEnable() => currentSystem = this;

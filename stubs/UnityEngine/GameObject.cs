@@ -10,11 +10,9 @@ namespace UnityEngine
 		bool active;
 
 		public Transform transform { get; internal set; }
-		public GameObject gameObject => this;
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, Type.EmptyTypes) { }
 		public GameObject(string name, params Type[] components) : this(name, true, "Untagged", 0)
 		{
@@ -87,49 +85,20 @@ namespace UnityEngine
 			return default;
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			var list = new List<T>();
-			foreach (Component c in components)
-				if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			Collect(list, includeInactive, true);
-			return list.Count > 0 ? list[0] : default;
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var list = new List<T>();
-			Collect(list, includeInactive, false);
+			Collect(list, includeInactive);
 			return list.ToArray();
 		}
 
-		void Collect<T>(List<T> list, bool includeInactive, bool first)
+		void Collect<T>(List<T> list, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return;
 			foreach (Component c in components)
-				if (c is T t)
-				{
-					list.Add(t);
-					if (first) return;
-				}
+				if (c is T t) list.Add(t);
 			foreach (Transform child in transform.children)
-			{
-				child.gameObject.Collect(list, includeInactive, first);
-				if (first && list.Count > 0) return;
-			}
+				child.gameObject.Collect(list, includeInactive);
 		}
 
 		public bool CompareTag(string tag) => this.tag == tag;
@@ -140,13 +109,6 @@ namespace UnityEngine
 			if (!activeInHierarchy) return;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !mb.destroyed) Messages.Call(mb, Messages.For(mb).Find(methodName), value);
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in EngineLoop.objects)
-				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

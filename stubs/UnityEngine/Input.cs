@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -22,8 +21,6 @@ namespace UnityEngine
 
 		public static int touchCount => touchList.Count;
 		public static Touch GetTouch(int index) => touchList[index];
-		public static Touch[] touches => touchList.ToArray();
-		public static Vector3 mousePosition { get; set; }
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
 		// Host side: a touch stays as set, frame after frame, until replaced or cleared.
@@ -49,7 +46,6 @@ namespace UnityEngine
 			touchList.Clear();
 			pressed.Clear();
 			down.Clear();
-			mousePosition = Vector3.zero;
 		}
 	}
 }

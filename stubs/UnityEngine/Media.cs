@@ -6,7 +6,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture2D : Object
 	{
@@ -81,7 +81,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
@@ -91,7 +90,7 @@ namespace UnityEngine
 		// pivot is normalized (0..1) over rect, as Sprite.Create takes it
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+			return new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
 		}
 
 		public Bounds bounds => new Bounds(
@@ -102,15 +101,12 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public int sortingOrder { get; set; }
-		public bool enabled { get; set; } = true;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
 
 		public override Bounds bounds
 		{
@@ -137,13 +133,11 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
-
 		AudioClip() { }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -152,21 +146,16 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public float volume { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class WWWForm
 	{
 		public List<(string fieldName, object value, string fileName, string mimeType)> Fields { get; } = new List<(string, object, string, string)>();
 
-		public void AddField(string fieldName, string value) => Fields.Add((fieldName, value, null, null));
-		public void AddField(string fieldName, int i) => Fields.Add((fieldName, i, null, null));
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) => Fields.Add((fieldName, contents, fileName, mimeType));
 	}
 }

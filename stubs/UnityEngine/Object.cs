@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get => objectName; set => objectName = value; }
-		public int GetInstanceID() => id;
 
 		static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 		public static bool operator ==(Object x, Object y) => Alive(x) || Alive(y) ? ReferenceEquals(x, y) : true;
@@ -34,9 +33,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => Clone(original, null, true, null, Quaternion.identity);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, null, Quaternion.identity);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Clone(original, parent, worldPositionStays, null, Quaternion.identity);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, true, position, rotation);
 
 		static T Clone<T>(T original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion rotation) where T : Object
 		{
@@ -164,7 +160,6 @@ namespace UnityEngine
 			return found.Length > 0 ? found[0] : null;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object => Find<T>(false, false);
-		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Find<T>(includeInactive, false);
 
 		static T[] Find<T>(bool includeInactive, bool first) where T : Object
 		{

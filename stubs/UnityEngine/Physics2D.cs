@@ -35,17 +35,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody2D : Component
-	{
-		public bool isKinematic { get; set; }
-	}
-
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public Transform transform => collider != null ? collider.transform : null;
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	public static class Physics2D
@@ -61,9 +53,9 @@ namespace UnityEngine
 				{
 					Bounds b = box.bounds;
 					if (origin.x >= b.min.x && origin.x <= b.max.x && origin.y >= b.min.y && origin.y <= b.max.y)
-						return new RaycastHit2D { collider = box, point = origin };
+						return new RaycastHit2D { collider = box };
 				}
-			return new RaycastHit2D { point = origin };
+			return new RaycastHit2D();
 		}
 
 		internal static void Forget(Collider2D c) => contacts.RemoveWhere(p => ReferenceEquals(p.Item1, c) || ReferenceEquals(p.Item2, c));

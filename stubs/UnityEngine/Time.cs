@@ -7,16 +7,13 @@ namespace UnityEngine
 
 		public static float time => (float)now;
 		public static float timeSinceLevelLoad => (float)sinceLevelLoad;
-		public static float unscaledTime => (float)unscaled;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame(float step)
 		{
 			frameCount++;
-			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			now += deltaTime;
 			sinceLevelLoad += deltaTime;
@@ -26,7 +23,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			now = sinceLevelLoad = unscaled = 0;
-			deltaTime = unscaledDeltaTime = 0f;
+			deltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}

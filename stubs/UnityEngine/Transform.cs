@@ -22,9 +22,6 @@ namespace UnityEngine
 
 		public Vector3 lossyScale => _parent is null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
-		// Rotations are not composed along the hierarchy.
-		public Quaternion rotation { get => localRotation; set => localRotation = value; }
-
 		static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
 		public Transform parent { get => _parent; set => SetParent(value, true); }
@@ -50,28 +47,7 @@ namespace UnityEngine
 			localScale = parent == null ? scale : Divide(scale, parent.lossyScale);
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
-		public void SetAsLastSibling()
-		{
-			if (_parent == null) return;
-			_parent.children.Remove(this);
-			_parent.children.Add(this);
-		}
 
 		internal override void ResetForClone()
 		{
@@ -101,7 +77,5 @@ namespace UnityEngine
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
-		public void RemoveAllListeners() => listeners.Clear();
 
 		public void Invoke()
 		{
@@ -34,25 +32,19 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public virtual string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-
 		float _fillAmount = 1f;
 
 		public Sprite sprite { get; set; }
-		public Type type { get; set; }
 		public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
 	}
 
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
-		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 	}
 
 	public class Button : Selectable
