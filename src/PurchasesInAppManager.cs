@@ -2,7 +2,6 @@ using System;
 using Billing;
 using Misc.Constants;
 using Misc.Singletons;
-using UnityEngine;
 
 /// <summary>
 /// Buys diamond packs from the store; only a paid purchase raises OnPurchaseDiamonds.
@@ -15,13 +14,7 @@ public class PurchasesInAppManager : PersistentSingleton<PurchasesInAppManager>
     {
         BillingStore.Purchase(product.ToString().ToLowerInvariant(), (productId, paid) =>
         {
-            if (!paid)
-            {
-                Debug.Log("Purchase not paid: " + productId);
-                return;
-            }
-
-            if (OnPurchaseDiamonds != null)
+            if (paid && OnPurchaseDiamonds != null)
             {
                 OnPurchaseDiamonds(productId, product);
             }

@@ -18,7 +18,6 @@ public class RocketController : MonoBehaviour
     public void ActivateRocket(RocketStructure newRocketStructure)
     {
         rocketStructure = newRocketStructure;
-        StopAllCoroutines();
         StartCoroutine(FlyCoroutine());
     }
 
@@ -30,7 +29,6 @@ public class RocketController : MonoBehaviour
             rocketStructure.timeRemaining -= Time.deltaTime;
         }
 
-        rocketStructure.timeRemaining = 0;
         Hashtable data = new Hashtable();
         data["RocketReference"] = rocketStructure;
         data["Gameobject"] = gameObject;

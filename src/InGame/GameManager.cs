@@ -240,10 +240,7 @@ namespace InGame
 
 		public void SaveToCloud()
 		{
-			if (GameCentersManager.instance.CheckIfPlayersIsLoggedIn())
-			{
-				GameCentersManager.instance.SaveDiamondsBoughtToCloud();
-			}
+			GameCentersManager.instance.SaveDiamondsBoughtToCloud();
 		}
 
 		private IEnumerator SaveToCloudCoroutine()

@@ -27,7 +27,6 @@ namespace Misc.Poolers
         /// </summary>
         public GameObject GetPooledGameObject()
         {
-            _pool.RemoveAll(x => x == null);
             foreach (var pooled in _pool)
             {
                 if (!pooled.activeSelf)
