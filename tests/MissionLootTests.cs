@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AppodealAds.Unity.Api;
@@ -78,8 +77,7 @@ namespace Tests
         public void J16_MissionKeptAcrossRestartLessOfflineTimeAndReplacedWhenExpired()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = TestGame.Start(folder);
-            TestGame.FinishTutorial(game);
+            Commands game = TestGame.Played(folder);
             DailyRewardStructure mission = DailyRewardManager.instance.CurrentDailyReward;
             game.Scene.Get<Room>("Room0").CreateMonkeyByOrder(mission.requiredMonkeys[0].monkeyOrder);
             game.Run("click DailyMissionsButton");
@@ -94,7 +92,7 @@ namespace Tests
             game.Run("quit");
 
             // Away for longer than the mission had left.
-            PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddDays(-2).ToBinary().ToString());
+            TestGame.AwayFor(2 * 86400);
             game = TestGame.Start(folder);
             DailyRewardStructure next = DailyRewardManager.instance.CurrentDailyReward;
             Assert.NotEqual(mission.id, next.id);
@@ -111,7 +109,7 @@ namespace Tests
             Assert.Contains("button LootBoxDiamondButton: off\n", screen);
             // Too few diamonds: refused, even when called past the button.
             LootBoxManager.instance.ReclaimLootBoxWithDiamonds();
-            Assert.Empty(Analytics.Events.Where(e => e.name == "Use LootBox"));
+            Assert.DoesNotContain(Analytics.Events, e => e.name == "Use LootBox");
             GameManager.Instance.UpdateDiamonds(3);
             Assert.Contains("button LootBoxDiamondButton: on\n", game.Run("wait 0.1"));
             screen = game.Run("click LootBoxDiamondButton");
@@ -141,11 +139,12 @@ namespace Tests
             Assert.Contains("sound FlyingMonkeyController: flyingMonkey\n", game.Run("wait 421"));
             Assert.NotEqual(start.x, flyer.position.x);
 
-            // Catches 0, 2 and 5 are scripted; until six, the late rewards are swapped away.
-            var shown = Enumerable.Range(0, 6).Select(i => ClaimShownReward(game, game.Run("click FlyingMonkey"))).ToList();
+            // Catches 0, 2 and 5 are scripted; until six, late rewards (here all of them) are swapped for entry 2.
+            RewardStruct[] rewards = FlyingMonkeyPopUp.Instance.rewards.possibleRewards;
+            for (int i = 0; i < rewards.Length; i++) rewards[i].OnlyAfterSixFlyingMonkeys = true;
+            var shown = Enumerable.Range(0, 6).Select(i => ClaimShownReward(game, game.Run("click FlyingMonkey"))).ToArray();
+            Assert.Equal(new[] { "50 Diamond", "500 Coins", "5 Diamond", "500 Coins", "500 Coins", "3 Diamond" }, shown);
             Assert.Equal(start, flyer.position);
-            Assert.Equal(new[] { "50 Diamond", "5 Diamond", "3 Diamond" }, new[] { shown[0], shown[2], shown[5] });
-            Assert.DoesNotContain(shown, s => s == "10 Diamond" || s == "20 Diamond");
 
             Appodeal.SetLoadedForTests(false);
             string screen = game.Run("click FlyingMonkey");
@@ -157,16 +156,13 @@ namespace Tests
         public void J29_InfoPopUpShowsOneScreenPerNameAndGenericPopUpsToggle()
         {
             Commands game = TestGame.Start();
-            Appodeal.SetLoadedForTests(false);
-            string screen = game.Run("click HappyMonkeyAdButton");
-            Assert.Contains("popups: InfoPopUp\n", screen);
-            Assert.Contains("NoConnectionScreen: ", screen);
-            foreach (string name in new[] { "UploadFail", "UploadSuccess", "Facebook", "Other" })
+            foreach (var (name, shown) in new[] { ("NoConnection", "NoConnectionScreen"), ("UploadFail", "UploadFailScreen"),
+                ("UploadSuccess", "UploadSuccessScreen"), ("Facebook", "FacebookShareScreen"), ("Other", "") })
             {
                 InfoPopUp.instance.OpenInfoPopUp(name);
-                string[] shownScreens = game.Run("show").Split('\n').Where(l => l.Contains("Screen: ")).ToArray();
-                Assert.Equal(name == "Other" ? 0 : 1, shownScreens.Length);
-                Assert.True(InfoPopUp.instance.isShowing);
+                string screen = game.Run("show");
+                Assert.Contains("popups: InfoPopUp\n", screen);
+                Assert.Equal(shown, string.Concat(screen.Split('\n').Where(l => l.Contains("Screen: ")).Select(l => l.Split(':')[0])));
             }
             Assert.Contains("popups: none\n", game.Run("click CloseInfoButton"));
 

@@ -8,28 +8,21 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 namespace Tests
 {
     public class MonkeyTests
     {
-        static readonly string[] FirstPart = TestGame.FirstTutorialPart.Append("click CloseNewMonkeyButton").ToArray();
-
         // Past the tutorial's first part: one monkey of order 2 in room 0, earning 2 a second.
         static Commands Played()
         {
-            Commands game = Start();
-            foreach (string line in FirstPart) game.Run(line);
+            Commands game = TestGame.Played();
+            game.Run("click CloseNewMonkeyButton");
             return game;
         }
 
-        // Monkeys wander at random: the same walk each run.
-        static Commands Start()
-        {
-            Random.InitState(6);
-            return TestGame.Start();
-        }
+        // One more order-1 monkey in room 0, bought, then rested so it can be dragged.
+        static string BuyOrderOne(Commands game) => game.Play("click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "wait 10");
 
         static decimal Coins() => GameManager.Instance.currentCoins;
 
@@ -61,7 +54,7 @@ namespace Tests
         [Fact]
         public void J3_TapAndShortTouchPayOnceEach_NotWhileTheTutorialForbidsOrOnAHold()
         {
-            Commands game = Start();
+            Commands game = TestGame.Start();
             TapsPay1000(1);
             TapsPay1000(2);
             game.Run("tap TutorialBabyBox");
@@ -71,7 +64,7 @@ namespace Tests
             Assert.True(Coins() - coins < 1000);
 
             // A finger held past 0.8 s is no tap.
-            foreach (string line in FirstPart.Skip(1)) game.Run(line);
+            game.Play(TestGame.FirstTutorialPart.Skip(1).Append("click CloseNewMonkeyButton").ToArray());
             var touch = new Touch { position = Camera.main.WorldToScreenPoint(Object.FindObjectOfType<MonkeyBehaviour>().transform.position), deltaTime = EngineLoop.FrameStep };
             coins = Coins();
             foreach (TouchPhase phase in Enumerable.Repeat(TouchPhase.Began, 1).Concat(Enumerable.Repeat(TouchPhase.Stationary, 20)).Append(TouchPhase.Ended))
@@ -84,15 +77,12 @@ namespace Tests
             Assert.True(Coins() - coins < 1000);
 
             // The merge's dragged monkey goes back to the pool and is bought again: a touch on another pays it nothing.
-            foreach (string line in new[] { "click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "wait 10", "tap Monkey_Room0_2", "touch Monkey_Room0_2" })
+            BuyOrderOne(game);
+            foreach (string line in new[] { "tap Monkey_Room0_2", "touch Monkey_Room0_2" })
             {
                 coins = Coins();
-                string output = game.Run(line);
-                if (line.Contains("Monkey_Room0_2"))
-                {
-                    Assert.Contains("sound GameFXSource: monkeyTap", output + game.Run("show"));
-                    Assert.Equal(1, (int)((Coins() - coins) / 1000));
-                }
+                Assert.Contains("sound GameFXSource: monkeyTap", game.Run(line) + game.Run("show"));
+                Assert.Equal(1, (int)((Coins() - coins) / 1000));
             }
         }
 
@@ -100,19 +90,13 @@ namespace Tests
         public void J4_DraggingOntoTheSameOrderMergesAndAFirstUnlockShowsThePopUp()
         {
             Commands game = Played();
-            game.Run("click MonkeyShopButton");
-            game.Run("click BuyMonkeyButton_1");
-            game.Run("click CloseMonkeyShopButton");
-            game.Run("wait 10");
+            BuyOrderOne(game);
             // Different orders don't merge.
             string output = game.Run("drag Monkey_Room0_1 Monkey_Room0_2");
             Assert.DoesNotContain("room 0 monkeys", output);
             Assert.DoesNotContain("error", output);
 
-            game.Run("click MonkeyShopButton");
-            game.Run("click BuyMonkeyButton_1");
-            game.Run("click CloseMonkeyShopButton");
-            game.Run("wait 10");
+            BuyOrderOne(game);
             // Order 2 is known already: no pop-up.
             output = game.Run("drag Monkey_Room0_1 Monkey_Room0_1");
             Assert.Contains("room 0 monkeys: order 2 x2\n", output);
@@ -188,7 +172,7 @@ namespace Tests
         [Fact]
         public void J30_MonkeysWanderInsideTheirRoomWithRestsButNotDuringTheTutorial()
         {
-            Commands game = Start();
+            Commands game = TestGame.Start();
             game.Run("tap TutorialBabyBox");
             Transform monkey = Object.FindObjectsOfType<MonkeyBehaviour>().Single().transform;
             Vector3 start = monkey.position;

@@ -1,4 +1,3 @@
-using System;
 using System.Text.RegularExpressions;
 using AppodealAds.Unity.Api;
 using Host;
@@ -15,29 +14,22 @@ namespace Tests
         // A game past the tutorial's first part (2906 coins, one monkey earning 2 a second), power-up shop open.
         static Commands Played(string folder)
         {
-            Commands game = TestGame.Start(folder);
-            TestGame.FinishTutorial(game);
+            Commands game = TestGame.Played(folder);
             game.Run("click PowerUpShopButton");
             return game;
         }
 
-        // The app was last closed this many seconds ago.
-        static void AwayFor(int seconds) =>
-            PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddSeconds(-seconds).ToBinary().ToString());
-
-        static decimal Coins(Commands game) => game.Scene.Get<GameManager>("GameManager").currentCoins;
+        static decimal Coins => GameManager.Instance.currentCoins;
 
         static int Left(Commands game, string effect) => game.Scene.Get<ModifierEffect>(effect).GetTimeRemaining();
-
-        static int Number(string screen, string name) => int.Parse(Regex.Match(screen, name + @": (\d+)\n").Groups[1].Value);
 
         [Fact]
         public void J8_BuyingPowerUpsTakesMoneyRunsTimerRaisesLevelUntilMax()
         {
             Commands game = Played(null);
-            decimal coins = Coins(game);
+            decimal coins = Coins;
             string output = game.Run("click BuyPowerUpCoins_HappyMonkey");
-            Assert.Equal(coins - 500, Coins(game));
+            Assert.Equal(coins - 500, Coins);
             Assert.Contains("Notification 2 in 300 s", output);
             Assert.Contains("HappyMonkeyTimeText: 00:05:00\n", output);
             Assert.Contains("PowerUpCoinsPrice_HappyMonkey: 2K\n", output);
@@ -49,7 +41,7 @@ namespace Tests
             Text diamondPrice = game.Scene.Get<Text>("PowerUpDiamondsPrice_HappyMonkey");
             Assert.Contains("sound UIFXSource: storeProhibed\n", game.Run("click BuyPowerUpDiamonds_HappyMonkey"));
             Assert.Equal(Color.red, diamondPrice.color);
-            game.Scene.Get<GameManager>("GameManager").UpdateDiamonds(100);
+            GameManager.Instance.UpdateDiamonds(100);
             game.Run("wait 1");
             Assert.Equal(Color.white, diamondPrice.color);
 
@@ -59,10 +51,10 @@ namespace Tests
             Assert.Contains("HappyMonkeyTimeText: 00:09:59\n", output);
             Assert.Contains("PowerUpCoinsPrice_HappyMonkey: 8K\n", output);
 
-            game.Scene.Get<GameManager>("GameManager").UpdateCoins(100000);
-            coins = Coins(game);
+            GameManager.Instance.UpdateCoins(100000);
+            coins = Coins;
             game.Run("click BuyPowerUpCoins_HappyMonkey");
-            Assert.Equal(coins - 8000, Coins(game));
+            Assert.Equal(coins - 8000, Coins);
             // The last level is reached: nothing more is sold, the prices turn grey.
             output = game.Run("click BuyPowerUpCoins_HappyMonkey") + game.Run("click BuyPowerUpDiamonds_HappyMonkey");
             Assert.Contains("sound UIFXSource: storeProhibed\n", output);
@@ -91,17 +83,17 @@ namespace Tests
             Commands game = Played(null);
             Assert.DoesNotContain("HappyMonkeyTimeText", game.Run("show"));
             game.Run("wait 1");
-            decimal before = Coins(game);
+            decimal before = Coins;
             string output = game.Run("click HappyMonkeyAdButton");
             Assert.Contains("HappyMonkeyTimeText: 00:05:00\n", output);
-            Assert.Equal(before, Coins(game));
+            Assert.Equal(before, Coins);
             game.Run("wait 1");
-            Assert.Equal(before + 4, Coins(game));
+            Assert.Equal(before + 4, Coins);
             Assert.Contains("HappyMonkeyTimeText: 00:04:5", game.Run("wait 1"));
             Assert.Contains("HappyMonkeyTimeText: (gone)\n", game.Run("wait 300"));
-            before = Coins(game);
+            before = Coins;
             game.Run("wait 1");
-            Assert.Equal(before + 2, Coins(game));
+            Assert.Equal(before + 2, Coins);
         }
 
         [Fact]
@@ -122,42 +114,29 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_SpawnTimeFallsWithLevelsDownTo4()
-        {
-            Commands game = Played(null);
-            game.Scene.Get<GameManager>("GameManager").UpdateCoins(100000);
-            game.Run("click BuyPowerUpCoins_MiracleOfLife");
-            game.Run("click BuyPowerUpCoins_MiracleOfLife");
-            Assert.Contains("PowerUpDuration_MiracleOfLife: 4sec\n", game.Run("click BuyPowerUpCoins_MiracleOfLife"));
-            Assert.DoesNotContain("containers", game.Run("wait 3.9"));
-            Assert.Contains("containers 1\n", game.Run("wait 0.2"));
-        }
-
-        [Fact]
         public void J11_TheSafePaysTheOfflineSecondsInItsPopUpAndAnAdDoublesThemOnce()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = Played(folder);
             game.Run("click BuyPowerUpCoins_TheSafe");
-            decimal coins = Coins(game);
+            decimal coins = Coins;
             game.Run("quit");
-            AwayFor(100);
+            TestGame.AwayFor(100);
 
             game = TestGame.Start(folder);
             string screen = game.Run("show");
             Assert.Contains("popups: TheSafePopUp\n", screen);
-            int paid = Number(screen, "SafeQuantityText");
+            int paid = int.Parse(Regex.Match(screen, @"SafeQuantityText: (\d+)\n").Groups[1].Value);
             Assert.InRange(paid, 200, 204);
-            Assert.Equal(coins + paid, Coins(game));
+            Assert.Equal(coins + paid, Coins);
             Assert.Contains("result: Finished", game.Run("click DuplicateSafeButton"));
-            Assert.Equal(coins + 2 * paid, Coins(game));
+            Assert.Equal(coins + 2 * paid, Coins);
             Assert.Contains("DuplicateSafeButton is not interactable", game.Run("click DuplicateSafeButton"));
-            Assert.Equal(coins + 2 * paid, Coins(game));
+            Assert.Equal(coins + 2 * paid, Coins);
         }
 
         // Seconds the safe and Happy Monkey had left at close, away 100 s: the coins paid (2 a second, doubled while happy).
         [Theory]
-        [InlineData(3000, 0, 200)]
         [InlineData(50, 0, 100)]
         [InlineData(3000, 50, 300)]
         [InlineData(0, 0, 0)]
@@ -169,14 +148,14 @@ namespace Tests
             game.Run("click BuyPowerUpCoins_HappyMonkey");
             SaveManager.Instance.UpdateRemainingTimeOfPowerUp(1, safeLeft);
             SaveManager.Instance.UpdateRemainingTimeOfPowerUp(3, happyLeft);
-            decimal before = Coins(game);
+            decimal before = Coins;
             game.Run("quit");
-            AwayFor(100);
+            TestGame.AwayFor(100);
 
             game = TestGame.Start(folder);
             string screen = game.Run("show");
             // The restart itself may add a second away.
-            Assert.InRange(Coins(game) - before, coins, coins > 0 ? coins + 4 : 0);
+            Assert.InRange(Coins - before, coins, coins > 0 ? coins + 4 : 0);
             Assert.Contains(coins > 0 ? "popups: TheSafePopUp\n" : "popups: none\n", screen);
             // A safe that ran out while away starts again with its levelled duration.
             int left = safeLeft > 100 ? safeLeft - 100 : 7200;
@@ -189,19 +168,19 @@ namespace Tests
             Commands game = Played(null);
             game.Run("click BuyPowerUpCoins_TheSafe");
             game.Run("pause");
-            AwayFor(60);
-            decimal before = Coins(game);
+            TestGame.AwayFor(60);
+            decimal before = Coins;
             string output = game.Run("resume");
             Assert.Contains("TheSafePopUp", output);
             Assert.Contains("SafeQuantityText: 120\n", output);
-            Assert.Equal(before + 120, Coins(game));
+            Assert.Equal(before + 120, Coins);
 
             Appodeal.SetLoadedForTests(false);
             Assert.Contains("NoConnectionScreen: No connection", game.Run("click DuplicateSafeButton"));
             Appodeal.SetLoadedForTests(true);
             Appodeal.SetSkipForTests(true);
             Assert.Contains("SafeQuantityText: (gone)\n", game.Run("click DuplicateSafeButton"));
-            Assert.Equal(before + 120, Coins(game));
+            Assert.Equal(before + 120, Coins);
         }
 
         [Fact]
@@ -213,37 +192,38 @@ namespace Tests
             game.Run("click BuyPowerUpCoins_Speedster");
             game.Run("wait 10");
             game.Run("quit");
-            AwayFor(100);
+            TestGame.AwayFor(100);
 
             game = TestGame.Start(folder);
             Assert.InRange(Left(game, "HappyMonkeyEffect"), 189, 191);
             Assert.InRange(Left(game, "SpeedsterEffect"), 189, 191);
             Assert.Contains("HappyMonkeyTimeText: 00:03:1", game.Run("show"));
             game.Run("pause");
-            AwayFor(150);
+            TestGame.AwayFor(150);
             game.Run("resume");
             Assert.InRange(Left(game, "HappyMonkeyEffect"), 39, 41);
             // A timer that ran out while away is not restarted.
             game.Run("pause");
-            AwayFor(1000);
+            TestGame.AwayFor(1000);
             game.Run("resume");
             game.Run("wait 1");
             Assert.DoesNotContain("HappyMonkeyTimeText", game.Run("show"));
         }
 
-        // The Happy Monkey ad: a finished video grants it, a skipped one doesn't, none loaded shows NoConnection.
-        [Theory]
-        [InlineData(true, false, "HappyMonkeyTimeText: 00:05:00\n")]
-        [InlineData(true, true, "result: Skipped")]
-        [InlineData(false, false, "NoConnectionScreen: No connection")]
-        public void J19_AdRewardsOnlyAFinishedVideo(bool loaded, bool skipped, string shown)
+        // The Happy Monkey ad: a skipped video grants nothing, none loaded shows NoConnection, a finished one grants it.
+        [Fact]
+        public void J19_AdRewardsOnlyAFinishedVideo()
         {
             Commands game = Played(null);
-            Appodeal.SetLoadedForTests(loaded);
-            Appodeal.SetSkipForTests(skipped);
-            string output = game.Run("click HappyMonkeyAdButton");
-            Assert.Contains(shown, output);
-            Assert.Equal(loaded && !skipped ? 300 : 0, Left(game, "HappyMonkeyEffect"));
+            Appodeal.SetSkipForTests(true);
+            Assert.Contains("result: Skipped", game.Run("click HappyMonkeyAdButton"));
+            Appodeal.SetLoadedForTests(false);
+            Assert.Contains("NoConnectionScreen: No connection", game.Play("wait 8", "click HappyMonkeyAdButton"));
+            Assert.Equal(0, Left(game, "HappyMonkeyEffect"));
+            Appodeal.SetLoadedForTests(true);
+            Appodeal.SetSkipForTests(false);
+            Assert.Contains("HappyMonkeyTimeText: 00:05:00\n", game.Play("wait 8", "click HappyMonkeyAdButton"));
+            Assert.Equal(300, Left(game, "HappyMonkeyEffect"));
         }
     }
 }

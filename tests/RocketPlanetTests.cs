@@ -1,9 +1,6 @@
-using System;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Host;
 using UI.PopUps;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,30 +8,19 @@ namespace Tests
 {
     public class RocketPlanetTests
     {
-        static string Run(Commands game, params string[] lines) => string.Concat(lines.Select(game.Run));
-
-        // Past the tutorial's first part, its new-monkey pop-up open; seeded so monkeys wander alike each run.
-        static Commands NewGame(string folder = null)
-        {
-            UnityEngine.Random.InitState(8);
-            Commands game = TestGame.Start(folder);
-            TestGame.FinishTutorial(game);
-            return game;
-        }
-
         // Planet 0 asks for an order-6 and an order-1 monkey (one each); an order-6 must be in room 0.
-        static string UnlockPlanet0(Commands game) => Run(game, "click PlanetBarButton", "click LockedMonkey_0_6", "click MonkeyShopButton",
+        static string UnlockPlanet0(Commands game) => game.Play("click PlanetBarButton", "click LockedMonkey_0_6", "click MonkeyShopButton",
             "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "click LockedMonkey_0_1", "click ClosePlanetPopUp_0");
 
         // Two special monkeys of the current room (its max order) made and merged.
         static string Fuse(Commands game, int room) =>
-            Run(game, "key Space", "key Space", "wait 8", "drag Monkey_Room" + room + "_" + (6 * room + 6) + " Monkey_Room" + room + "_" + (6 * room + 6));
+            game.Play("key Space", "key Space", "wait 8", "drag Monkey_Room" + room + "_" + (6 * room + 6) + " Monkey_Room" + room + "_" + (6 * room + 6));
 
         // The new-planet tutorial (give a monkey) done, a rocket launched; the rocket-arrived tutorial done once it lands.
         static Commands GameWithRocketLaunched(string folder = null)
         {
-            Commands game = NewGame(folder);
-            Run(game, "key Space", "click CloseNewMonkeyButton");
+            Commands game = TestGame.Played(folder);
+            game.Play("key Space", "click CloseNewMonkeyButton");
             UnlockPlanet0(game);
             Fuse(game, 0);
             return game;
@@ -43,14 +29,14 @@ namespace Tests
         static Commands GameWithRocketLanded(string folder = null)
         {
             Commands game = GameWithRocketLaunched(folder);
-            Run(game, "wait 31", "click CloseNewMonkeyButton", "tap TutorialHintRocket");
+            game.Play("wait 31", "click CloseNewMonkeyButton", "tap TutorialHintRocket");
             return game;
         }
 
         // To room i, then the room's planet unlocked by its one special monkey, then a rocket to the next room.
         static void NextRoomRocket(Commands game, int room)
         {
-            Run(game, "click PlanetSelectorButton", "click PlanetSelector_" + room, "key Space", "click PlanetBarButton",
+            game.Play("click PlanetSelectorButton", "click PlanetSelector_" + room, "key Space", "click PlanetBarButton",
                 "click LockedMonkey_" + room + "_" + (6 * room + 6), "click ClosePlanetPopUp_" + room);
             Fuse(game, room);
             game.Run("wait 31");
@@ -59,7 +45,7 @@ namespace Tests
         [Fact]
         public void J5_SpecialFusionOnALockedPlanetIsRefusedAndOnAnUnlockedOneLaunchesARocket()
         {
-            Commands game = NewGame();
+            Commands game = TestGame.Played();
             // The new-monkey pop-up stays open, so the new-planet tutorial waits and merging is allowed.
             string refused = Fuse(game, 0);
             Assert.Contains("HandPlanetLocked: Unlock this planet first!", refused);
@@ -69,7 +55,7 @@ namespace Tests
 
             game.Run("click CloseNewMonkeyButton");
             Assert.Contains("room 0 monkeys: order 2 x1, order 6 x1; planet unlocked\n", UnlockPlanet0(game));
-            string launched = Run(game, "key Space", "wait 8", "drag Monkey_Room0_6 Monkey_Room0_6");
+            string launched = game.Play("key Space", "wait 8", "drag Monkey_Room0_6 Monkey_Room0_6");
             Assert.Contains("room 0 monkeys: order 2 x1; planet unlocked\n", launched);
             Assert.Contains("RocketInBarTimer: 00:29", launched);
             Assert.Contains("LaunchRocketParticle", game.Run("objects"));
@@ -89,9 +75,9 @@ namespace Tests
             Assert.Contains("room 1 monkeys: order 7 x1\n", landed);
             Assert.Contains("RocketInBarTimer: (gone)", landed);
             Assert.Contains("PlanetSelectorButton\n", game.Run("objects"));
-            Run(game, "click CloseNewMonkeyButton", "tap TutorialHintRocket");
+            game.Play("click CloseNewMonkeyButton", "tap TutorialHintRocket");
             // With Speedster the flight takes 5 s.
-            Run(game, "click PowerUpShopButton", "click BuyPowerUpCoins_Speedster", "click ClosePowerUpShopButton");
+            game.Play("click PowerUpShopButton", "click BuyPowerUpCoins_Speedster", "click ClosePowerUpShopButton");
             Assert.Contains("RocketInBarTimer: 00:04", Fuse(game, 0));
             Assert.Contains("room 1 monkeys: order 7 x2\n", game.Run("wait 6"));
         }
@@ -105,7 +91,7 @@ namespace Tests
             Fuse(game, 0);
             game.Run("quit");
             // 20 s away: the first rocket (about 6 s left) has landed, the second (30 s) has 10 s left.
-            PlayerPrefs.SetString("OfflineTime", DateTime.Now.AddSeconds(-20).ToBinary().ToString());
+            TestGame.AwayFor(20);
 
             game = TestGame.Start(folder);
             string screen = game.Run("show");
@@ -121,15 +107,15 @@ namespace Tests
         public void ARocketToAFullRoomQueuesItsMonkeyUntilTheRoomHasSpace()
         {
             Commands game = GameWithRocketLanded();
-            Run(game, "click PlanetSelectorButton", "click PlanetSelector_1");
+            game.Play("click PlanetSelectorButton", "click PlanetSelector_1");
             for (int i = 0; i < 15; i++) game.Run("key Space");
-            Run(game, "click PlanetSelectorButton", "click PlanetSelector_0");
+            game.Play("click PlanetSelectorButton", "click PlanetSelector_0");
             Fuse(game, 0);
             game.Run("wait 31");
             Assert.Contains("room 1 monkeys: order 7 x1, order 12 x15\n", game.Run("show"));
 
             // Giving planet 1 an order-12 monkey frees a place: the queued monkey comes in.
-            string given = Run(game, "click PlanetSelectorButton", "click PlanetSelector_1", "click PlanetBarButton", "click LockedMonkey_1_12");
+            string given = game.Play("click PlanetSelectorButton", "click PlanetSelector_1", "click PlanetBarButton", "click LockedMonkey_1_12");
             Assert.Contains("room 1 monkeys: order 7 x2, order 12 x14; planet unlocked\n", given);
         }
 
@@ -148,8 +134,8 @@ namespace Tests
             Assert.Contains("room: 1\n", moved);
             Assert.Contains("animation PlanetBarButton: Locked", moved);
             Assert.Equal(CameraBehaviour.RoomMovement.Instance.RoomSeparation, game.Scene["MainCamera"].transform.position.x);
-            Assert.Contains("animation PlanetBarButton: Unlocked", Run(game, "click PlanetSelectorButton", "click PlanetSelector_0"));
-            Run(game, "click PlanetSelectorButton", "click PlanetSelector_1", "quit");
+            Assert.Contains("animation PlanetBarButton: Unlocked", game.Play("click PlanetSelectorButton", "click PlanetSelector_0"));
+            game.Play("click PlanetSelectorButton", "click PlanetSelector_1", "quit");
             Assert.Contains("room: 1\n", TestGame.Start(folder).Run("show"));
         }
 
@@ -157,7 +143,7 @@ namespace Tests
         public void J14_PlanetLockTakesRequiredMonkeysFromRoomsAndUnlocksWhenAllAreGiven()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = NewGame(folder);
+            Commands game = TestGame.Played(folder);
             string popUp = game.Run("click PlanetBarButton");
             Assert.Contains("LockedMonkeyStatus_0_1: 0/1\n", popUp);
             Assert.Contains("LockedMonkeyStatus_0_6: 0/1\n", popUp);
@@ -169,7 +155,7 @@ namespace Tests
             Assert.Contains("OutOfStockMarker: Out of stock", none);
             Assert.DoesNotContain("LockedMonkeyStatus", none);
 
-            Run(game, "key Space", "click CloseNewMonkeyButton", "click PlanetBarButton");
+            game.Play("key Space", "click CloseNewMonkeyButton", "click PlanetBarButton");
             Assert.Same(row.monkey6Sprites[0], image.sprite);
             string given = game.Run("click LockedMonkey_0_6");
             Assert.Contains("room 0 monkeys: order 2 x1\n", given);
@@ -177,7 +163,7 @@ namespace Tests
             Assert.Same(row.monkey6Sprites[1], image.sprite);
             Assert.Contains("no Monkey_Room0_6", game.Run("tap Monkey_Room0_6"));
 
-            string unlocked = Run(game, "click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "click LockedMonkey_0_1");
+            string unlocked = game.Play("click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "click LockedMonkey_0_1");
             Assert.Contains("room 0 monkeys: order 2 x1; planet unlocked\n", unlocked);
             Assert.Contains("animation PlanetBarButton: Unlocked", unlocked);
             game.Run("quit");
@@ -210,7 +196,7 @@ namespace Tests
             NextRoomRocket(game, 2);
             Assert.Contains("room 3 monkeys: none; planet unlocked\n", game.Run("show"));
 
-            string final = Run(game, "click PlanetSelectorButton", "click PlanetSelector_3");
+            string final = game.Play("click PlanetSelectorButton", "click PlanetSelector_3");
             Assert.Contains("room: 3\n", final);
             Assert.Contains("ArloText: The full game is coming soon!\n", final);
             Assert.Matches(new Regex(@"MonkeysDiscoveredText: \d+\n"), final);

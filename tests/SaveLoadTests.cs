@@ -9,21 +9,13 @@ namespace Tests
 {
     public class SaveLoadTests
     {
-        static void Play(Commands game, params string[] lines)
-        {
-            foreach (string line in lines)
-            {
-                Assert.DoesNotContain("error:", game.Run(line));
-            }
-        }
-
         static readonly string[] Panels = { "click MonkeyShopButton", "click PowerUpShopButton", "click DailyMissionsButton" };
 
         // After the command, the screen lines a restart must give back: all but the tutorial part
         // running, sounds and animations, the first second's coin rate and the ticking timer texts.
         static string[] Screen(Commands game, string command)
         {
-            Play(game, command);
+            game.Play(command);
             return game.Run("show").Split('\n').Where(l => l.Length > 0 && !l.Split(':')[0].Contains("Time") && !l.StartsWith("tutorial:")
                 && !l.StartsWith("sound ") && !l.StartsWith("animation ") && !l.StartsWith("CoinsPerSecText") && !l.StartsWith("MonkeyCoinText")).ToArray();
         }
@@ -34,18 +26,16 @@ namespace Tests
         public void J23_PlayedGameComesBackAfterQuitAndRestart()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = TestGame.Start(folder);
-            Play(game, TestGame.FirstTutorialPart);
+            Commands game = TestGame.Played(folder);
             // Two monkeys of order 6 (max order), coins for the shops, a pack of diamonds bought.
-            Play(game, "key Space", "key Space", "click CloseNewMonkeyButton", "wait 30", "click MonkeyShopButton", "click BuyMonkeyButton_1",
+            game.Play("key Space", "key Space", "click CloseNewMonkeyButton", "wait 30", "click MonkeyShopButton", "click BuyMonkeyButton_1",
                 "click CloseMonkeyShopButton", "click PowerUpShopButton", "click BuyPowerUpCoins_MiracleOfLife", "click BuyPowerUpCoins_HappyMonkey",
                 "click ClosePowerUpShopButton", "click DiamondStoreButton");
             BillingStore.PayForTests(true);
-            Play(game, "click Buy70DiamondsButton", "click CloseDiamondStoreButton");
-            BillingStore.PayForTests(false);
-            Play(game, "click OptionsButton", "click MusicButton", "click FXButton", "click LanguageButton", "click CloseOptionsButton",
+            game.Play("click Buy70DiamondsButton", "click CloseDiamondStoreButton");
+            game.Play("click OptionsButton", "click MusicButton", "click FXButton", "click LanguageButton", "click CloseOptionsButton",
                 "click LootBoxButton", "click LootBoxClaimButton", "click ClaimRewardButton", "click CloseLootBoxButton", "wait 10");
-            Play(game, Panels);
+            game.Play(Panels);
             float[] timers = Timers();
             string[] before = Screen(game, "quit");
             Assert.Contains(before, l => l.StartsWith("diamonds: 7"));
@@ -54,7 +44,7 @@ namespace Tests
             Assert.True(timers.All(t => t > 0));
 
             game = TestGame.Start(folder);
-            Play(game, Panels);
+            game.Play(Panels);
             Assert.Equal(before, Screen(game, "show"));
             string screen = game.Run("show");
             Assert.DoesNotContain("tutorial: part 0 step", screen);
@@ -69,22 +59,21 @@ namespace Tests
         public void J23_PauseSavesForAGameKilledWhilePausedAndResumeCarriesOn()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = TestGame.Start(folder);
-            Play(game, TestGame.FirstTutorialPart);
+            Commands game = TestGame.Played(folder);
             // Planet 1 given the monkeys it asks for, then two special monkeys merged: a rocket flies.
-            Play(game, "key Space", "key Space", "key Space", "click CloseNewMonkeyButton", "click MonkeyShopButton", "click BuyMonkeyButton_1",
+            game.Play("key Space", "key Space", "key Space", "click CloseNewMonkeyButton", "click MonkeyShopButton", "click BuyMonkeyButton_1",
                 "click CloseMonkeyShopButton", "click PlanetBarButton", "click LockedMonkey_0_1", "click LockedMonkey_0_6", "click ClosePlanetPopUp_0",
                 "drag Monkey_Room0_6 Monkey_Room0_6", "click PowerUpShopButton", "click BuyPowerUpCoins_MiracleOfLife", "click ClosePowerUpShopButton", "wait 10");
             string[] paused = Screen(game, "pause");
             Assert.Contains("room 0 monkeys: order 2 x1; containers 1; planet unlocked", paused);
             Assert.Equal(paused, Screen(game, "resume"));
-            Play(game, "pause");
+            game.Play("pause");
 
             game = TestGame.Start(folder);
             Assert.Equal(paused, Screen(game, "show"));
             // The rocket flies on and lands in room 1; the room chosen then is kept by a pause.
             Assert.Contains("RocketInBarTimer: 00:1", game.Run("show"));
-            Play(game, "wait 20", "click PlanetSelectorButton", "click PlanetSelector_1");
+            game.Play("wait 20", "click PlanetSelectorButton", "click PlanetSelector_1");
             string[] moved = Screen(game, "pause");
             Assert.Contains("room: 1", moved);
             Assert.Contains("room 1 monkeys: order 7 x1", moved);
@@ -98,7 +87,7 @@ namespace Tests
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
             BillingStore.PayForTests(true);
-            Play(game, "click DiamondStoreButton", "click Buy70DiamondsButton");
+            game.Play("click DiamondStoreButton", "click Buy70DiamondsButton");
             Assert.Contains("diamonds: 70\n", game.Run("show"));
             game.Run("quit");
 

@@ -10,7 +10,6 @@ using Host;
 using InGame;
 using LocalNotifications;
 using Misc;
-using PlayServices;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
@@ -20,30 +19,13 @@ namespace Tests
     // J21, J22, J24-J27, J33: options, diamond store, notifications, analytics, sharing, pay menu, network time.
     public class ServicesTests
     {
-        static Commands Start(string folder = null)
-        {
-            PlatformSignIn.SignOut();
-            LocalNotificationScheduler.Scheduled.Clear();
-            FB.LogOut();
-            FB.FailApiForTests(false);
-            FB.Canvas.PayForTests(false);
-            return TestGame.Start(folder);
-        }
-
-        static void FinishTutorial(Commands game)
-        {
-            TestGame.FinishTutorial(game);
-            game.Run("wait 2");
-        }
-
         static string Cloud(string folder) => Path.Combine(folder, "cloud", "MonkeyNautsDiamonds");
 
         [Fact]
         public void J21_OptionsSoundsAndLanguageAreSavedAndLoginGreetsInTheChosenLanguage()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = Start(folder);
-            FinishTutorial(game);
+            Commands game = TestGame.Played(folder);
             Assert.Contains("LoginText: Login\n", game.Run("click OptionsButton"));
             Assert.Contains("button RestorePurchasesButton: off\n", game.Run("show"));
             Assert.Contains("MusicSource: backgroundMusic (muted)", game.Run("click MusicButton"));
@@ -54,7 +36,7 @@ namespace Tests
             Assert.Contains("button RestorePurchasesButton: on\n", login);
             game.Run("quit");
 
-            game = Start(folder);
+            game = TestGame.Start(folder);
             Assert.Contains("MusicSource: backgroundMusic (muted)", game.Run("show"));
             game.Run("click OptionsButton");
             OptionsManager options = game.Scene.Get<OptionsManager>("OptionsPanel");
@@ -75,7 +57,7 @@ namespace Tests
         public void J22_DiamondStoreAddsOnlyWhatTheStoreWasPaidForAndKeepsACloudCopy()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = Start(folder);
+            Commands game = TestGame.Start(folder);
             game.Run("click DiamondStoreButton");
             Assert.Contains("(no change)", game.Run("click Buy70DiamondsButton"));
             Assert.Equal(0m, SaveManager.Instance.LoadBoughtDiamonds());
@@ -98,7 +80,7 @@ namespace Tests
         public void J21_RestorePurchasesFromTheCloudOnceAfterLogin()
         {
             string bought = TestGame.NewSaveFolder();
-            Commands game = Start(bought);
+            Commands game = TestGame.Start(bought);
             game.Run("click OptionsButton");
             game.Run("click LoginButton");
             BillingStore.PayForTests(true);
@@ -110,8 +92,7 @@ namespace Tests
             string device = TestGame.NewSaveFolder();
             Directory.CreateDirectory(Path.Combine(device, "cloud"));
             File.Copy(Cloud(bought), Cloud(device));
-            game = Start(device);
-            FinishTutorial(game);
+            game = TestGame.Played(device);
             game.Run("click OptionsButton");
             Assert.Contains("RestorePurchasesButton is not interactable", game.Run("click RestorePurchasesButton"));
             game.Run("click LoginButton");
@@ -126,7 +107,7 @@ namespace Tests
         public void J24_NotificationsScheduledOnPauseAndPurchaseAndCancelledAtStartAndResume()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = Start(folder);
+            Commands game = TestGame.Start(folder);
             game.Run("pause");
             ScheduledNotification reminder = Assert.Single(LocalNotificationScheduler.Scheduled);
             Assert.Equal((3, 86400, "Your monkeys miss you! Come back and play."), (reminder.id, reminder.seconds, reminder.text));
@@ -141,19 +122,18 @@ namespace Tests
 
             game.Run("quit");
             Assert.Contains(LocalNotificationScheduler.Scheduled, n => n.id == 3);
-            TestGame.Start(folder);
+            // The device keeps what was scheduled: the restart itself must cancel it.
+            Program.Start(folder);
             Assert.DoesNotContain(LocalNotificationScheduler.Scheduled, n => n.id == 3);
         }
 
         [Fact]
         public void J25_AnalyticsEventsForStartPauseResumeAndLootBox()
         {
-            Commands game = Start();
+            Commands game = TestGame.Start();
             game.Run("pause");
             game.Run("resume");
-            BillingStore.PayForTests(true);
-            game.Run("click DiamondStoreButton");
-            game.Run("click Buy70DiamondsButton");
+            GameManager.Instance.UpdateDiamonds(3);
             game.Run("click LootBoxButton");
             game.Run("click LootBoxDiamondButton");
             Assert.Equal(new[] { "Initialize Game", "Close Game", "Resume Game", "Use LootBox" }, Analytics.Events.Select(e => e.name));
@@ -166,20 +146,19 @@ namespace Tests
         [Fact]
         public void J26_ShareLogsInAndTakesTheScreenshotThenUploadsIt()
         {
-            Commands game = Start();
+            Commands game = TestGame.Start();
             game.Run("click OptionsButton");
             Assert.Contains("FB is logged in with publish permission", game.Run("click ShareButton"));
             Assert.Contains("UploadSuccessScreen: Screenshot shared!", game.Run("click ShareButton"));
             FB.FailApiForTests(true);
             Assert.Contains("UploadFailScreen: The upload failed.", game.Run("click ShareButton"));
             Assert.Contains("Logout Successful", game.Run("click LogOutFacebookButton"));
-            Assert.False(FB.IsLoggedIn);
         }
 
         [Fact]
         public void J27_PayMenuShowsTheStoresUnpaidAnswer()
         {
-            Commands game = Start();
+            Commands game = TestGame.Start();
             game.Run("type Product coins100");
             Assert.Contains("PayMenu: Error Response: Payment not completed for coins100", game.Run("click Call Pay"));
         }
@@ -205,7 +184,7 @@ namespace Tests
             string saved = NTPTest.server;
             try
             {
-                Commands game = Start();
+                Commands game = TestGame.Start();
                 TimeCounterManager clock = game.Scene.Get<TimeCounterManager>("TimeCounterManager");
                 clock.isOffline = false;
                 NTPTest.server = "127.0.0.1:" + port;

@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using Xunit;
 
@@ -5,21 +6,13 @@ namespace Tests
 {
     public class TutorialTests
     {
-        // Part 0 as README gives it: each command is its step's own trigger; then what the next step shows.
-        static readonly string[][] FirstPart =
+        // Part 0 as README gives it (TestGame.FirstTutorialPart): each command is its step's own trigger; Shown[i] is what the next step shows.
+        static readonly string[] FirstPart = TestGame.FirstTutorialPart;
+        static readonly string[] Shown =
         {
-            new[] { "tap TutorialBabyBox", "TutorialHint2: Monkeys earn" }, new[] { "tap TutorialHint2", "TutorialHint2: (gone)" },
-            new[] { "click MonkeyShopButton", "popups: NewMonkeyPopUp, MonkeyShopPanel" }, new[] { "click BuyMonkeyButton_1", "order 1 x2" },
-            new[] { "click CloseMonkeyShopButton", "TutorialHint3: Drag" }, new[] { "tap TutorialHint3", "TutorialMergeHint: Merge" },
-            new[] { "drag Monkey_Room0_1 Monkey_Room0_1", "TutorialMergeHint: (gone)" },
+            "TutorialHint2: Monkeys earn", "TutorialHint2: (gone)", "popups: NewMonkeyPopUp, MonkeyShopPanel", "order 1 x2",
+            "TutorialHint3: Drag", "TutorialMergeHint: Merge", "TutorialMergeHint: (gone)",
         };
-
-        static Commands PlayFirstPart(string folder)
-        {
-            Commands game = TestGame.Start(folder);
-            foreach (string[] step in FirstPart) game.Run(step[0]);
-            return game;
-        }
 
         [Fact]
         public void J20_FirstPartAdvancesOnEachTriggerAndIsNotPlayedAgain()
@@ -29,9 +22,9 @@ namespace Tests
             Assert.Contains("TutorialHint1: Tap the box", game.Run("show"));
             for (int i = 0; i < FirstPart.Length; i++)
             {
-                string output = game.Run(FirstPart[i][0]);
+                string output = game.Run(FirstPart[i]);
                 Assert.Contains(i < FirstPart.Length - 1 ? "tutorial: part 0 step " + (i + 2) + " playing\n" : "tutorial: part 0 finished\n", output);
-                Assert.Contains(FirstPart[i][1], output);
+                Assert.Contains(Shown[i], output);
             }
             string screen = game.Run("show");
             Assert.Contains("room 0 monkeys: order 2 x1\n", screen);
@@ -51,7 +44,7 @@ namespace Tests
             game.Run("click MonkeyShopButton");
             game.Run("click CloseMonkeyShopButton");
             Assert.Contains("tutorial: part 0 step 1 playing\n", game.Run("show"));
-            for (int i = 0; i < 5; i++) game.Run(FirstPart[i][0]);
+            game.Play(FirstPart.Take(5).ToArray());
             Assert.DoesNotContain("monkeyTap", game.Run("tap Monkey_Room0_1"));
             game.Run("drag Monkey_Room0_1 Monkey_Room0_1");
             string screen = game.Run("show");
@@ -59,9 +52,9 @@ namespace Tests
             Assert.Contains("room 0 monkeys: order 1 x2\n", screen);
 
             // From step 7 on, and outside the tutorial, both are allowed.
-            game.Run(FirstPart[5][0]);
+            game.Run(FirstPart[5]);
             Assert.Contains("monkeyTap", game.Run("tap Monkey_Room0_1"));
-            Assert.Contains("tutorial: part 0 finished\n", game.Run(FirstPart[6][0]));
+            Assert.Contains("tutorial: part 0 finished\n", game.Run(FirstPart[6]));
             Assert.Contains("monkeyTap", game.Run("tap Monkey_Room0_2"));
         }
 
@@ -69,7 +62,7 @@ namespace Tests
         public void LaterPartsStartOnANewPlanetAndOnARocketArrivedAndStayFinished()
         {
             string folder = TestGame.NewSaveFolder();
-            Commands game = PlayFirstPart(folder);
+            Commands game = TestGame.Played(folder);
             // Order 6 unlocks room 0's last order: the new-planet part waits for the new-monkey pop-up.
             Assert.DoesNotContain("tutorial:", game.Run("key Space"));
             Assert.Contains("tutorial: part 1 step 1 playing\n", game.Run("click CloseNewMonkeyButton"));
@@ -80,11 +73,8 @@ namespace Tests
             // The bar asks for the part again at start; a finished part is not replayed.
             game = TestGame.Start(folder);
             Assert.Contains("tutorial: part 1 finished\n", game.Run("show"));
-            foreach (string line in new[] { "click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "click PlanetBarButton",
-                "click LockedMonkey_0_1", "click ClosePlanetPopUp_0", "key Space", "key Space", "wait 3", "drag Monkey_Room0_6 Monkey_Room0_6" })
-            {
-                game.Run(line);
-            }
+            game.Play("click MonkeyShopButton", "click BuyMonkeyButton_1", "click CloseMonkeyShopButton", "click PlanetBarButton",
+                "click LockedMonkey_0_1", "click ClosePlanetPopUp_0", "key Space", "key Space", "wait 3", "drag Monkey_Room0_6 Monkey_Room0_6");
             Assert.Contains("tutorial: part 2 step 1 playing\n", game.Run("wait 31"));
             Assert.Contains("tutorial: part 2 finished\n", game.Run("tap TutorialHintRocket"));
         }
