@@ -179,7 +179,8 @@ namespace Host
                 throw new ArgumentException(source == null ? "no " + from + " on screen" : from + " is covered by other objects");
             }
             Vector2 start = grip.Value;
-            Vector2 end = Camera.main.WorldToScreenPoint(Find(to, source).transform.position);
+            GameObject target = Find(to, source);
+            Vector2 end = Camera.main.WorldToScreenPoint(target.transform.position);
             var touch = new Touch { fingerId = 0, position = start, deltaTime = EngineLoop.FrameStep, phase = TouchPhase.Began };
             Input.SetTouch(touch);
             EngineLoop.Step();
@@ -189,6 +190,11 @@ namespace Host
             for (int i = 1; i <= moves; i++)
             {
                 float f = i / (float)moves;
+                // The finger follows the target while it wanders.
+                if (target.activeInHierarchy)
+                {
+                    end = Camera.main.WorldToScreenPoint(target.transform.position);
+                }
                 Vector2 position = f < 0.5f ? Vector2.Lerp(start, via, f * 2) : Vector2.Lerp(via, end, f * 2 - 1);
                 touch.deltaPosition = position - touch.position;
                 touch.position = position;
