@@ -122,7 +122,7 @@ namespace Host
         // A uGUI button by object name, or else a button of the IMGUI menu on screen by its label.
         string Click(string name)
         {
-            Button button = ActiveObjects().Where(o => o.name == name || o.label == name).Select(o => o.go.GetComponent<Button>()).FirstOrDefault(b => b != null);
+            Button button = ActiveObjects().Where(o => o.go.name == name || o.label == name).Select(o => o.go.GetComponent<Button>()).FirstOrDefault(b => b != null);
             if (button == null)
             {
                 if (Object.FindObjectOfType<MenuBase>() == null)
@@ -133,14 +133,11 @@ namespace Host
                 EngineLoop.Step();
                 return "pressed menu button " + name + "\n";
             }
-            else if (!button.interactable)
+            if (!button.interactable)
             {
                 return name + " is not interactable\n";
             }
-            else
-            {
-                button.onClick.Invoke();
-            }
+            button.onClick.Invoke();
             EngineLoop.Step();
             return "";
         }
@@ -161,6 +158,7 @@ namespace Host
         }
 
         // One finger from a visible spot of the object to the other's place, over a second of frames.
+        // The object is the first of its name that no other box covers, unless NAME#k picks one.
         void Drag(string from, string to)
         {
             GameObject source = null;
@@ -229,7 +227,7 @@ namespace Host
                 hash = name.Length;
             }
             string plain = name.Substring(0, hash);
-            return ActiveObjects().Where(o => (o.name == plain || o.alias == plain) && o.go != other).Select(o => o.go).ToArray();
+            return ActiveObjects().Where(o => (o.go.name == plain || o.alias == plain) && o.go != other).Select(o => o.go).ToArray();
         }
 
         // Where a finger lands on the object: the centre of its box, or else a spot no box added
@@ -257,9 +255,9 @@ namespace Host
             return null;
         }
 
-        List<(GameObject go, string name, string alias, string label)> ActiveObjects()
+        List<(GameObject go, string alias, string label)> ActiveObjects()
         {
-            var list = new List<(GameObject, string, string, string)>();
+            var list = new List<(GameObject, string, string)>();
             var seen = new Dictionary<string, int>();
             foreach (Transform t in Object.FindObjectsOfType<Transform>())
             {
@@ -267,7 +265,7 @@ namespace Host
                 seen[go.name] = seen.TryGetValue(go.name, out int n) ? n + 1 : 1;
                 string label = seen[go.name] > 1 ? go.name + "#" + seen[go.name] : go.name;
                 string alias = Alias(go);
-                list.Add((go, go.name, alias, alias == null ? label : label + " = " + alias));
+                list.Add((go, alias, alias == null ? label : label + " = " + alias));
             }
             return list;
         }

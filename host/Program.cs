@@ -32,10 +32,11 @@ namespace Host
             string line;
             while (!commands.Quit && (line = Console.ReadLine()) != null)
             {
-                if (line.Trim().Length > 0 && !line.TrimStart().StartsWith("#"))
+                string command = line.Trim();
+                if (command.Length > 0 && !command.StartsWith("#"))
                 {
-                    Console.WriteLine("> " + line.Trim());
-                    Console.Write(commands.Run(line));
+                    Console.WriteLine("> " + command);
+                    Console.Write(commands.Run(command));
                 }
             }
             if (!commands.Quit)

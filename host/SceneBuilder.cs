@@ -203,6 +203,7 @@ namespace Host
             Options();
             DiamondStore();
             PlanetStatus();
+            // The Facebook example's Pay menu is internal to the game's assembly.
             Root("PayMenu").AddComponent(typeof(GameManager).Assembly.GetType("Facebook.Unity.Example.Pay"));
             Tutorial();
         }
@@ -294,11 +295,9 @@ namespace Host
                 MonkeyItemSO item = Asset<MonkeyItemSO>("MonkeyItem_" + order);
                 item.itemID = items.Count + 1;
                 item.monkeyOrderToCreate = order;
-                item.itemName = "Monkey " + order;
                 item.basePrice = 100 * Math.Pow(2, order - 1);
                 item.baseXPrice = item.basePrice / 10;
                 item.baseYPrice = item.basePrice / 20;
-                item.maxPrice = item.basePrice * 100;
                 item.diamondPrice = 5 + order;
                 item.indexOfRoomToCreate = (order - 1) / 6;
                 items.Add(item);
@@ -401,7 +400,6 @@ namespace Host
                 GameObject planetObject = Child(planetsObject, "Planet_" + i);
                 Planet planet = planetObject.AddComponent<Planet>();
                 planet.popUpHandler = popUpHandler;
-                planet.statusControl = handler;
                 planet.animatorController = new RuntimeAnimatorController { name = "Planet_" + i };
                 behaviour = planetObject.AddComponent<PlanetBehaviour>();
                 behaviour.assignedPlanet = planet;
@@ -449,7 +447,7 @@ namespace Host
             GameObject cameraObject = Root("MainCamera");
             cameraObject.tag = "MainCamera";
             cameraObject.AddComponent<Camera>().orthographicSize = 5f;
-            cameraObject.AddComponent<RoomMovement>().transitionSpeed = 1f;
+            cameraObject.AddComponent<RoomMovement>();
         }
 
         void Hud()
@@ -484,9 +482,6 @@ namespace Host
         void PlanetSelection()
         {
             PlanetSelectionElementsHandler selection = Add<PlanetSelectionElementsHandler>(canvas, "PlanetSelectionElementsHandler");
-            selection.currentPlanetBackground = Blank("CurrentPlanet");
-            selection.visitedPlanetBackground = Blank("VisitedPlanet");
-            selection.newPlanetBackground = Blank("NewPlanet");
             GameObject window = Window("PlanetSelectorWindow", null, null, out GenericPopUpHandler handler);
             Button open = Btn(canvas, "PlanetSelectorButton", selection.UpdateWindow, handler.toggleObject, () => selection.TogglePlanetSelector(false), effects.playEnterButton);
             open.gameObject.AddComponent<Animator>();
@@ -575,9 +570,7 @@ namespace Host
             row.monkeyImage = Add<Image>(rowPrefab, "MissionRowMonkey");
             row.requiredMonkeysText = Label(rowPrefab, "MissionRowProgress");
             row.slideImage = Add<Image>(rowPrefab, "MissionRowSlider");
-            row.reclaimButton = Child(rowPrefab, "MissionRowClaimButton");
-            row.reclaimButton.AddComponent<Image>();
-            row.reclaimButton.AddComponent<Button>().onClick.AddListener(row.ClaimReward);
+            row.reclaimButton = Btn(rowPrefab, "MissionRowClaimButton", row.ClaimReward).gameObject;
             row.arrowImage = Add<Image>(rowPrefab, "MissionRowClaimed", false).gameObject;
             row.numberText = Label(rowPrefab, "MissionRowNumber").gameObject;
             row.allMonkeysSprites = monkeys.Select(m => m.sprite).ToArray();
@@ -662,13 +655,12 @@ namespace Host
             {
                 // The coin button is the row: MonkeyButtonController reads its own Button.
                 int order = item.monkeyOrderToCreate;
-                GameObject row = Child(window, "BuyMonkeyButton_" + order);
-                Image coinImage = row.AddComponent<Image>();
-                Button coinButton = row.AddComponent<Button>();
+                Button coinButton = Btn(window, "BuyMonkeyButton_" + order);
+                GameObject row = coinButton.gameObject;
                 MonkeyButtonController button = row.AddComponent<MonkeyButtonController>();
                 coinButton.onClick.AddListener(button.BuyMonkey);
                 button.referencedMonkeySO = item;
-                button.buttonBuyWithCoins = coinImage;
+                button.buttonBuyWithCoins = row.GetComponent<Image>();
                 button.priceInCoinsText = Label(row, "MonkeyPrice_" + order);
                 button.priceInDiamonsText = Label(row, "MonkeyDiamondPrice_" + order);
                 button.buttonBuyWithDiamonds = Btn(row, "BuyMonkeyDiamondsButton_" + order, button.BuyMonkeyWithDiamonds).GetComponent<Image>();
@@ -752,7 +744,7 @@ namespace Host
             graphics.planetInfo = scene.Get<PlanetStatusControl>("PlanetStatusControl");
             graphics.planetStatusIcon = Add<Image>(popUp, "PlanetStatusIcon");
             graphics.monkeySearchIcon = Add<Image>(popUp, "MonkeySearchIcon");
-            graphics.searchTittle = Label(popUp, "PlanetSearchTitle", "Searching for monkeys");
+            Label(popUp, "PlanetSearchTitle", "Searching for monkeys");
             graphics.monkeyIndexText = Label(popUp, "PlanetMonkeysText");
             graphics.timeLeftText = Label(popUp, "PlanetTimeLeftText");
             graphics.transbordadorElement = Add<Image>(popUp, "Shuttle").gameObject;
