@@ -191,8 +191,10 @@ namespace Host
             MainCamera();
             Hud();
             Bar();
-            PlanetSelection();
+            // Rockets that landed while the game was closed are delivered before the planet
+            // selector looks for monkeys in other rooms.
             Rockets();
+            PlanetSelection();
             PopUps(ads);
             Root("GameManager").AddComponent<GameManager>();
             DailyMissions(monkeys);

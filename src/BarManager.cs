@@ -33,7 +33,7 @@ public class BarManager : MonoBehaviour
     void Start()
     {
         instance = this;
-        this.CheckIfBarIsAvailable();
+        this.ShowPlanetBar();
     }
 
     /// <summary>

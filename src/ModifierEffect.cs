@@ -102,11 +102,13 @@ public class ModifierEffect : MonoBehaviour
         // Remove that time from the item active time
         int itemRealLeft = timeThatShouldBeActiveTo - secondsOffline;
 
-        // Only reactivate if there is still time left.
+        // Only reactivate if there is still time left. The save keeps the time left at close until
+        // the first tick, so the offline pay-out (GetSecondsItemWasActive) takes the time away once.
         if(itemRealLeft > 0)
         {
-            ActivateEffect(itemRealLeft, referencedPowerUp.maxRemainingTime);
+            this.timeRemaining = itemRealLeft;
             isItemActive = true;
+            StartCoroutine("ActivateEffectCoroutine");
         }
 
     }

@@ -143,7 +143,9 @@ public class ModifiersControl : MonoBehaviour
 
     public int GetMiracleOfLifeLevel()
     {
-        int level = GetPowerUpItemByName(powerUpName: MiracleOfLifeName).currentCoinsLevelPrice;
+        // Bought with either currency: each raises only its own price level.
+        Save.PowerUpItem item = GetPowerUpItemByName(powerUpName: MiracleOfLifeName);
+        int level = item.currentCoinsLevelPrice + item.currentDiamondsLevelPrice;
         return level;
     }
 

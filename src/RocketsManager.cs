@@ -64,6 +64,11 @@ public class RocketsManager : MonoBehaviour
                 SendArrivedRockets(rockets[i]);
             }
         }
+
+        // SendRocket draws all of a planet's rockets each time: the bar is drawn once more, for the
+        // current room, as a change of room draws it.
+        HideLaunchedRocketsInBar();
+        SendExistingRocketsInBar(PersistentSingleton<RoomsManager>.Instance.currentRoom.index);
     }
 
     public void CreateNewRocket(int planetIndex)
@@ -275,6 +280,12 @@ public class RocketsManager : MonoBehaviour
     private void SendArrivedRockets(RocketStructure arrivedRocket)
     {
         rockets.Remove(arrivedRocket);
+        // As in RocketArrived, a landing in the final room only unlocks its planet.
+        if (arrivedRocket.planetIndex + 1 >= PersistentSingleton<RoomsManager>.Instance.finalRoomIndex)
+        {
+            PersistentSingleton<RoomsManager>.Instance.availableRooms[arrivedRocket.planetIndex + 1].referencedPlanet.isUnlocked = true;
+            return;
+        }
         // Rockets that landed while the game was closed spawn at once, with no particle and no
         // delay.
         SpawnMonkeyNextPlanet(arrivedRocket.planetIndex + 1);

@@ -52,6 +52,18 @@ namespace Tests
         }
 
         [Fact]
+        public void J2_AMonkeyHatchedDuringATutorialPartAddsNoSecondPayment()
+        {
+            Commands game = Played();
+            game.Play("click PowerUpShopButton", "click BuyPowerUpCoins_MiracleOfLife", "click ClosePowerUpShopButton", "wait 8");
+            // An order-6 monkey starts the new-planet tutorial part; a container hatched during it.
+            Assert.Contains("tutorial: part 1 step 1 playing", game.Play("key Space", "click CloseNewMonkeyButton", "tap Container_Room0", "wait 1"));
+            decimal coins = Coins();
+            game.Run("wait 2");
+            Assert.Equal(coins + 70, Coins());
+        }
+
+        [Fact]
         public void J3_TapAndShortTouchPayOnceEach_NotWhileTheTutorialForbidsOrOnAHold()
         {
             Commands game = TestGame.Start();

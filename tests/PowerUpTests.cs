@@ -33,7 +33,8 @@ namespace Tests
             Assert.Contains("Notification 2 in 300 s", output);
             Assert.Contains("HappyMonkeyTimeText: 00:05:00\n", output);
             Assert.Contains("PowerUpCoinsPrice_HappyMonkey: 2K\n", output);
-            Assert.Contains("PowerUpDiamondsPrice_HappyMonkey: 10\n", output);
+            // Only the price of the currency spent rises.
+            Assert.DoesNotContain("PowerUpDiamondsPrice_HappyMonkey", output);
             Assert.Contains("PowerUpDuration_HappyMonkey: 00:10:00hrs\n", output);
             Assert.Contains("sound UIFXSource: buyPowerUp\n", output);
 
@@ -47,21 +48,22 @@ namespace Tests
 
             // Bought again while running: the time stacks.
             output = game.Run("click BuyPowerUpDiamonds_HappyMonkey");
-            Assert.Contains("diamonds: 90\n", output);
+            Assert.Contains("diamonds: 95\n", output);
             Assert.Contains("HappyMonkeyTimeText: 00:09:59\n", output);
-            Assert.Contains("PowerUpCoinsPrice_HappyMonkey: 8K\n", output);
+            Assert.Contains("PowerUpDiamondsPrice_HappyMonkey: 10\n", output);
+            Assert.DoesNotContain("PowerUpCoinsPrice_HappyMonkey", output);
 
             GameManager.Instance.UpdateCoins(100000);
             coins = Coins;
             game.Run("click BuyPowerUpCoins_HappyMonkey");
-            Assert.Equal(coins - 8000, Coins);
-            // The last level is reached: nothing more is sold, the prices turn grey.
+            game.Run("click BuyPowerUpCoins_HappyMonkey");
+            Assert.Equal(coins - 10000, Coins);
+            // The last level of either price is reached: nothing more is sold, that price turns grey.
             output = game.Run("click BuyPowerUpCoins_HappyMonkey") + game.Run("click BuyPowerUpDiamonds_HappyMonkey");
             Assert.Contains("sound UIFXSource: storeProhibed\n", output);
             Assert.DoesNotContain("coins:", output);
             Assert.DoesNotContain("diamonds:", output);
             Assert.Equal(Color.grey, game.Scene.Get<Text>("PowerUpCoinsPrice_HappyMonkey").color);
-            Assert.Equal(Color.grey, diamondPrice.color);
         }
 
         [Fact]
@@ -101,8 +103,9 @@ namespace Tests
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = Played(folder);
-            // The first level already shortens the spawn time: 8.5 s, then 7 s.
-            Assert.Contains("PowerUpDuration_MiracleOfLife: 7sec\n", game.Run("click BuyPowerUpCoins_MiracleOfLife"));
+            // The first level, bought with either currency, already shortens the spawn time: 8.5 s, then 7 s.
+            GameManager.Instance.UpdateDiamonds(100);
+            Assert.Contains("PowerUpDuration_MiracleOfLife: 7sec\n", game.Run("click BuyPowerUpDiamonds_MiracleOfLife"));
             Assert.DoesNotContain("containers", game.Run("wait 6.9"));
             Assert.Contains("room 0 monkeys: order 2 x1; containers 1\n", game.Run("wait 0.2"));
             Assert.Contains("containers 2\n", game.Run("wait 7"));
@@ -139,6 +142,8 @@ namespace Tests
         [Theory]
         [InlineData(50, 0, 100)]
         [InlineData(3000, 50, 300)]
+        // Both outlast the time away: all 100 s paid double, not only what is left after it.
+        [InlineData(150, 150, 400)]
         [InlineData(0, 0, 0)]
         public void J11_OfflineCoinsFollowTheSafeAndHappyMonkeyAndTheSafeIsReArmed(int safeLeft, int happyLeft, int coins)
         {

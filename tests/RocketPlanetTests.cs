@@ -39,7 +39,6 @@ namespace Tests
             game.Play("click PlanetSelectorButton", "click PlanetSelector_" + room, "key Space", "click PlanetBarButton",
                 "click LockedMonkey_" + room + "_" + (6 * room + 6), "click ClosePlanetPopUp_" + room);
             Fuse(game, room);
-            game.Run("wait 31");
         }
 
         [Fact]
@@ -90,6 +89,10 @@ namespace Tests
             game.Run("wait 15");
             Fuse(game, 0);
             game.Run("quit");
+            // Both still flying: one bar icon each.
+            game = TestGame.Start(folder);
+            Assert.Equal(2, Regex.Matches(game.Run("show"), "RocketInBarTimer: ").Count);
+            game.Run("quit");
             // 20 s away: the first rocket (about 6 s left) has landed, the second (30 s) has 10 s left.
             TestGame.AwayFor(20);
 
@@ -97,7 +100,8 @@ namespace Tests
             string screen = game.Run("show");
             Assert.Contains("room 1 monkeys: order 7 x1\n", screen);
             Assert.Contains("room 2 monkeys: none\n", screen);
-            Assert.Contains("RocketInBarTimer: 00:09", screen);
+            Assert.Single(Regex.Matches(screen, "RocketInBarTimer: 00:09"));
+            Assert.Contains("button PlanetSelectorButton: on\n", screen);
             screen = game.Run("wait 11");
             Assert.Contains("room 1 monkeys: order 7 x2\n", screen);
             Assert.DoesNotContain("room 2", screen);
@@ -136,7 +140,9 @@ namespace Tests
             Assert.Equal(CameraBehaviour.RoomMovement.Instance.RoomSeparation, game.Scene["MainCamera"].transform.position.x);
             Assert.Contains("animation PlanetBarButton: Unlocked", game.Play("click PlanetSelectorButton", "click PlanetSelector_0"));
             game.Play("click PlanetSelectorButton", "click PlanetSelector_1", "quit");
-            Assert.Contains("room: 1\n", TestGame.Start(folder).Run("show"));
+            string restarted = TestGame.Start(folder).Run("show");
+            Assert.Contains("room: 1\n", restarted);
+            Assert.Contains("animation PlanetBarButton: Locked", restarted);
         }
 
         [Fact]
@@ -190,11 +196,18 @@ namespace Tests
         [Fact]
         public void J28_FinalRoomUnlockedByARocketShowsTheCyclingMessage()
         {
-            Commands game = GameWithRocketLanded();
+            string folder = TestGame.NewSaveFolder();
+            Commands game = GameWithRocketLanded(folder);
             NextRoomRocket(game, 1);
-            Assert.Contains("room 2 monkeys: order 13 x1\n", game.Run("show"));
+            Assert.Contains("room 2 monkeys: order 13 x1\n", game.Run("wait 31"));
+            // The rocket to the final room unlocks its planet, whether it lands while the game is closed or in play.
             NextRoomRocket(game, 2);
+            game.Run("quit");
+            TestGame.AwayFor(40);
+            game = TestGame.Start(folder);
             Assert.Contains("room 3 monkeys: none; planet unlocked\n", game.Run("show"));
+            Fuse(game, 2);
+            Assert.Contains("room 3 monkeys: none; planet unlocked\n", game.Play("wait 31", "show"));
 
             string final = game.Play("click PlanetSelectorButton", "click PlanetSelector_3");
             Assert.Contains("room: 3\n", final);
@@ -204,6 +217,11 @@ namespace Tests
             Assert.Contains("ArloText: Thanks for playing!\n", game.Run("wait 1.6"));
             Assert.Contains("ArloText: We are working on new levels.\n", game.Run("wait 1.5"));
             Assert.Contains("ArloText: The full game is coming soon!\n", game.Run("wait 1.5"));
+            // A restart in the final room draws its bar and message again.
+            game.Run("quit");
+            final = TestGame.Start(folder).Run("show");
+            Assert.Contains("button RateUsButton: on", final);
+            Assert.Contains("ArloText: The full game is coming soon!\n", final);
         }
     }
 }

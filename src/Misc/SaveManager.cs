@@ -656,7 +656,8 @@ namespace Misc
         }
 
         /// <summary>
-        /// isCoinPrice is not read here: both level counters advance together on every upgrade.
+        /// Raises the price level of the currency spent; duration and spawn ratio change on every
+        /// upgrade.
         /// </summary>
         public void UpdatePowerUpItemPrice(PowerUpItemSO powerUpItemSO, bool isCoinPrice)
         {
@@ -668,8 +669,14 @@ namespace Misc
             {
                 if (powerUpItem.id == powerUpItemSO.powerUpId)
                 {
-                    powerUpItem.currentCoinsLevelPrice++;
-                    powerUpItem.currentDiamondsLevelPrice++;
+                    if (isCoinPrice)
+                    {
+                        powerUpItem.currentCoinsLevelPrice++;
+                    }
+                    else
+                    {
+                        powerUpItem.currentDiamondsLevelPrice++;
+                    }
                     powerUpItem.currentDuration = powerUpItem.currentDuration + powerUpItemSO.increaseRatio;
                     powerUpItem.currentSpawnRatio = powerUpItem.currentSpawnRatio - powerUpItemSO.increaseSpawnRatio;
                     // Spawn ratio never drops below 4; for example, 5 minus 1.5 gives 3.5, which

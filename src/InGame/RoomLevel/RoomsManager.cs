@@ -18,6 +18,7 @@ namespace InGame.RoomLevel
         public int finalRoomIndex;
         private Save.UnlockedRooms _unlockedRooms;
         private readonly WaitForSeconds _coinGenerationCooldown = new WaitForSeconds(1f);
+        private Coroutine _coinGeneration;
 
         private void Start()
         {
@@ -61,7 +62,7 @@ namespace InGame.RoomLevel
                 availableRoom.GenerateSavedMonkeys();
             }
 
-            StartCoroutine(GenerateCoins());
+            StartGeneratingCoins();
         }
 
         public void UpdateCurrentRoom(bool goLeft = false)
@@ -145,12 +146,14 @@ namespace InGame.RoomLevel
         }
 
         /// <summary>
-        /// Each call starts another loop, so calling it while one is running pays coins twice per
-        /// second.
+        /// Starts the coin loop once; a call while it runs leaves it as it is.
         /// </summary>
         public void StartGeneratingCoins()
         {
-            StartCoroutine(GenerateCoins());
+            if (_coinGeneration == null)
+            {
+                _coinGeneration = StartCoroutine(GenerateCoins());
+            }
         }
 
         /// <summary>
