@@ -6,6 +6,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using AppodealAds.Unity.Api;
+using Facebook.Unity;
 using Facebook.Unity.Example;
 using InGame;
 using InGame.Monkey;
@@ -54,7 +56,7 @@ namespace Host
                 }
                 else if (verb == "objects")
                 {
-                    result = string.Join("\n", ActiveObjects().Select(o => o.label)) + "\n";
+                    result = string.Join("\n", ActiveObjects().Select(o => o.label + Place(o.go))) + "\n";
                 }
                 else
                 {
@@ -111,26 +113,38 @@ namespace Host
                     EngineLoop.SendToAll("OnApplicationPause", verb == "pause");
                     return "";
                 case "quit":
+                    // A phone pauses an app before it closes it.
+                    EngineLoop.SendToAll("OnApplicationPause", true);
                     EngineLoop.SendToAll("OnApplicationQuit");
                     Quit = true;
                     return "";
+                case "network":
+                    if (arg != "on" && arg != "off")
+                    {
+                        throw new ArgumentException("network on|off");
+                    }
+                    // Offline, no ad is loaded and the Graph API fails.
+                    Appodeal.SetLoadedForTests(arg == "on");
+                    FB.FailApiForTests(arg == "off");
+                    return "network " + arg + "\n";
                 default:
-                    return "unknown command: " + verb + " (show, objects, click, tap, touch, drag, key, type, wait, pause, resume, quit)\n";
+                    return "unknown command: " + verb + " (show, objects, click, tap, touch, drag, key, type, wait, pause, resume, quit, network)\n";
             }
         }
 
-        // A uGUI button by object name, or else a button of the IMGUI menu on screen by its label.
+        // A uGUI button on screen by object name, or else a button of the IMGUI menu on screen by its label.
         string Click(string name)
         {
-            Button button = ActiveObjects().Where(o => o.go.name == name || o.label == name).Select(o => o.go.GetComponent<Button>()).FirstOrDefault(b => b != null);
+            Button button = ActiveObjects().Where(o => (o.go.name == name || o.label == name) && OnScreen(o.go)).Select(o => o.go.GetComponent<Button>()).FirstOrDefault(b => b != null);
             if (button == null)
             {
-                if (Object.FindObjectOfType<MenuBase>() == null)
+                GUILayout.Press(name);
+                EngineLoop.Step();
+                // No menu button of that label took the press.
+                if (GUILayout.Release(name))
                 {
                     throw new ArgumentException("no button " + name + " on screen");
                 }
-                GUILayout.Press(name);
-                EngineLoop.Step();
                 return "pressed menu button " + name + "\n";
             }
             if (!button.interactable)
@@ -140,6 +154,27 @@ namespace Host
             button.onClick.Invoke();
             EngineLoop.Step();
             return "";
+        }
+
+        // Inside the view: a scene object where the camera looks, the canvas's (pixels about its
+        // centre) anywhere on the screen.
+        static bool OnScreen(GameObject go)
+        {
+            Vector3 p = go.transform.position;
+            if (go.transform is RectTransform)
+            {
+                return Math.Abs(p.x) <= Screen.width / 2f && Math.Abs(p.y) <= Screen.height / 2f;
+            }
+            Vector3 view = Camera.main.WorldToViewportPoint(p);
+            return view.x >= 0 && view.x <= 1 && view.y >= 0 && view.y <= 1;
+        }
+
+        // Where the object is, and a sprite's sort order.
+        static string Place(GameObject go)
+        {
+            Vector3 p = go.transform.position;
+            SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+            return string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", p.x, p.y) + (sprite != null ? " order " + sprite.sortingOrder : "");
         }
 
         // A finger down on a visible spot of the object and up again a frame later: a short tap.
@@ -288,8 +323,9 @@ namespace Host
         }
 
         /// <summary>
-        /// The screen as lines: balances, rooms, tutorial, open pop-ups, buttons, every active text, then
-        /// animation states, sounds playing and the IMGUI menu's last answer.
+        /// The screen as lines: balances, rooms, tutorial, open pop-ups, buttons, every active text, the
+        /// colours set on texts, the images' sprites, then animation states, sounds playing and the IMGUI
+        /// menu's last answer.
         /// </summary>
         List<string> ScreenLines()
         {
@@ -318,6 +354,8 @@ namespace Host
             lines.Add("popups: " + (popUps.Any() ? string.Join(", ", popUps) : "none"));
             lines.AddRange(Object.FindObjectsOfType<Button>().Select(b => "button " + b.name + ": " + (b.interactable ? "on" : "off")));
             lines.AddRange(Object.FindObjectsOfType<Text>().Select(t => t.name + ": " + t.text));
+            lines.AddRange(Object.FindObjectsOfType<Text>().Where(t => t.colorSet).Select(t => "colour " + t.name + ": " + t.color));
+            lines.AddRange(Object.FindObjectsOfType<Image>().Where(i => i.sprite != null).Select(i => "image " + i.name + ": " + i.sprite.name));
             lines.AddRange(Object.FindObjectsOfType<Animator>().Where(a => a.CurrentState != null).Select(a => "animation " + a.name + ": " + a.CurrentState));
             lines.AddRange(Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => "sound " + s.name + ": " + s.clip.name + (s.mute ? " (muted)" : "")));
             lines.AddRange(Object.FindObjectsOfType<MenuBase>().Where(m => m.LastResponse != null).Select(m => m.name + ": " + m.LastResponse));

@@ -436,8 +436,11 @@ namespace Host
                 {
                     roomObject.AddComponent<BabyMonkeySpawner>();
                 }
+                // The cheats: a monkey of the room's max order, or of the current room's min order.
+                Btn(roomObject, "CheatButton_Room" + i, room.CreateMonkeyCheat);
                 rooms.Add(room);
             }
+            Btn(canvas, "DebugMonkeyButton", () => MonkeyManager.Instance.DebugCreateMonkey());
             RoomsManager manager = Root("RoomsManager").AddComponent<RoomsManager>();
             manager.availableRooms = rooms;
             manager.currentRoom = rooms[0];
@@ -639,7 +642,8 @@ namespace Host
             FlyingMonkeyController controller = controllerObject.AddComponent<FlyingMonkeyController>();
             controller.adController = ads;
             controller._monkey = Btn(controllerObject, "FlyingMonkey", controller.OnMonkeyPointerDown).transform;
-            controller._pathTransform = new[] { new Vector3(-4, 3, 0), new Vector3(0, 4, 0), new Vector3(4, 3, 0) }.Select((p, i) =>
+            // Across the top of the canvas (pixels about its centre), from off screen to off screen.
+            controller._pathTransform = new[] { new Vector3(-700, 800, 0), new Vector3(0, 900, 0), new Vector3(700, 800, 0) }.Select((p, i) =>
             {
                 Transform point = Child(controllerObject, "FlyingPath_" + i).transform;
                 point.position = p;

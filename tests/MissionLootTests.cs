@@ -136,18 +136,23 @@ namespace Tests
             Transform flyer = game.Scene["FlyingMonkey"].transform;
             Vector3 start = flyer.position;
             Assert.DoesNotContain("flyingMonkey", game.Run("wait 419"));
-            Assert.Contains("sound FlyingMonkeyController: flyingMonkey\n", game.Run("wait 421"));
-            Assert.NotEqual(start.x, flyer.position.x);
+            // Parked off screen between flights: no tap reaches it.
+            Assert.Contains("error: no button FlyingMonkey on screen", game.Run("click FlyingMonkey"));
+            for (int s = 0; s < 421 && flyer.position == start; s++) EngineLoop.Advance(1);
+            Assert.Contains("sound FlyingMonkeyController: flyingMonkey\n", game.Play("wait 2", "show"));
 
             // Catches 0, 2 and 5 are scripted; until six, late rewards (here all of them) are swapped for entry 2.
+            // The first is tapped on its way across, the later ones straight through its handler rather than on later flights.
             RewardStruct[] rewards = FlyingMonkeyPopUp.Instance.rewards.possibleRewards;
             for (int i = 0; i < rewards.Length; i++) rewards[i].OnlyAfterSixFlyingMonkeys = true;
-            var shown = Enumerable.Range(0, 6).Select(i => ClaimShownReward(game, game.Run("click FlyingMonkey"))).ToArray();
+            FlyingMonkeyController controller = game.Scene.Get<FlyingMonkeyController>("FlyingMonkeyController");
+            string Caught() { controller.OnMonkeyPointerDown(); return game.Play("wait 0.1", "show"); }
+            var shown = Enumerable.Range(0, 6).Select(i => ClaimShownReward(game, i == 0 ? game.Run("click FlyingMonkey") : Caught())).ToArray();
             Assert.Equal(new[] { "50 Diamond", "500 Coins", "5 Diamond", "500 Coins", "500 Coins", "3 Diamond" }, shown);
             Assert.Equal(start, flyer.position);
 
             Appodeal.SetLoadedForTests(false);
-            string screen = game.Run("click FlyingMonkey");
+            string screen = Caught();
             Assert.Contains("NoConnectionScreen: ", screen);
             Assert.DoesNotContain("RewardPopUp", screen);
         }

@@ -68,12 +68,12 @@ namespace Tests
             string flying = game.Run("wait 10");
             Assert.Contains("RocketUITimer: 00:19", flying);
             Assert.Contains("RocketInBarTimer: 00:19", flying);
-            Assert.DoesNotContain("PlanetSelectorButton\n", game.Run("objects"));
+            Assert.DoesNotContain("PlanetSelectorButton", game.Run("show"));
 
             string landed = game.Run("wait 21");
             Assert.Contains("room 1 monkeys: order 7 x1\n", landed);
             Assert.Contains("RocketInBarTimer: (gone)", landed);
-            Assert.Contains("PlanetSelectorButton\n", game.Run("objects"));
+            Assert.Contains("button PlanetSelectorButton: on\n", game.Run("show"));
             game.Play("click CloseNewMonkeyButton", "tap TutorialHintRocket");
             // With Speedster the flight takes 5 s.
             game.Play("click PowerUpShopButton", "click BuyPowerUpCoins_Speedster", "click ClosePowerUpShopButton");
@@ -129,9 +129,9 @@ namespace Tests
             string folder = TestGame.NewSaveFolder();
             Commands game = GameWithRocketLanded(folder);
             game.Run("click PlanetSelectorButton");
-            string objects = game.Run("objects");
-            Assert.Contains("PlanetSelector_1\n", objects);
-            Assert.DoesNotContain("PlanetSelector_2", objects);
+            string screen = game.Run("show");
+            Assert.Contains("button PlanetSelector_1: on\n", screen);
+            Assert.DoesNotContain("PlanetSelector_2", screen);
             Assert.True(game.Scene["SelectedPlanet_0"].activeSelf);
 
             string moved = game.Run("click PlanetSelector_1");

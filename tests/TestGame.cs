@@ -5,7 +5,6 @@ using AppodealAds.Unity.Api;
 using Billing;
 using Facebook.Unity;
 using Host;
-using LocalNotifications;
 using PlayServices;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -18,8 +17,8 @@ namespace Tests
 {
     /// <summary>
     /// Starts the game as its users do, through the host's scene and commands, with the stand-ins'
-    /// test switches back at their defaults (ads loaded and watched, stores unpaid, signed out,
-    /// nothing scheduled) and Random seeded, so no test depends on another's leftovers.
+    /// test switches back at their defaults (ads loaded and watched, stores unpaid, signed out) and
+    /// Random seeded, so no test depends on another's leftovers.
     /// </summary>
     public static class TestGame
     {
@@ -46,7 +45,6 @@ namespace Tests
             FB.FailApiForTests(false);
             FB.Canvas.PayForTests(false);
             PlatformSignIn.SignOut();
-            LocalNotificationScheduler.Scheduled.Clear();
             Analytics.Events.Clear();
             // Wandering, missions, rewards and flights are drawn at random, and a drag aims where its target
             // stood when it began: the same draws each run.

@@ -1,4 +1,4 @@
-// Stands in for the Appodeal ads SDK: a non-skippable video is always loaded and "plays" at once on show.
+// Stands in for the Appodeal ads SDK: a non-skippable video is loaded (unless switched off) and "plays" at once on show.
 using UnityEngine;
 using AppodealAds.Unity.Common;
 
@@ -23,7 +23,7 @@ namespace AppodealAds.Unity.Api
 		private static INonSkippableVideoAdListener listener;
 		private static bool loaded = true, skip;
 
-		// Test switches: no video loaded, or the viewer skips it.
+		// Switches for tests: no video loaded (also the host's `network off`), or the viewer skips it.
 		public static void SetLoadedForTests(bool isLoaded) { loaded = isLoaded; }
 		public static void SetSkipForTests(bool skipped) { skip = skipped; }
 

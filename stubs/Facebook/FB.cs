@@ -42,7 +42,7 @@ namespace Facebook.Unity
 
 		public static bool IsLoggedIn { get; private set; }
 
-		// Test switch: every API call answers an error.
+		// Switch for tests and the host's `network off`: every API call answers an error.
 		public static void FailApiForTests(bool fail) { failApi = fail; }
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)

@@ -1,5 +1,7 @@
-// Stands in for the device's local notifications: keeps what is scheduled until it is cancelled.
+// Stands in for the device's local notifications: keeps what is scheduled, in a file beside the save, until it is cancelled.
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace LocalNotifications
@@ -13,18 +15,34 @@ namespace LocalNotifications
 
 	public static class LocalNotificationScheduler
 	{
-		public static List<ScheduledNotification> Scheduled { get; } = new List<ScheduledNotification>();
+		static string FilePath => Path.Combine(Application.persistentDataPath, "notifications.txt");
+
+		// What the device holds: read from its file each time, since it outlives the app.
+		public static List<ScheduledNotification> Scheduled => !File.Exists(FilePath) ? new List<ScheduledNotification>()
+			: File.ReadAllLines(FilePath).Select(line => line.Split(' ', 3))
+				.Select(f => new ScheduledNotification { id = int.Parse(f[0]), seconds = int.Parse(f[1]), text = f[2] }).ToList();
+
+		static void Keep(List<ScheduledNotification> scheduled)
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllLines(FilePath, scheduled.Select(n => n.id + " " + n.seconds + " " + n.text));
+		}
 
 		public static void Schedule(int id, int seconds, string text)
 		{
-			Scheduled.RemoveAll(n => n.id == id);
-			Scheduled.Add(new ScheduledNotification { id = id, seconds = seconds, text = text });
+			List<ScheduledNotification> scheduled = Scheduled;
+			scheduled.RemoveAll(n => n.id == id);
+			scheduled.Add(new ScheduledNotification { id = id, seconds = seconds, text = text });
+			Keep(scheduled);
 			Debug.Log("Notification " + id + " in " + seconds + " s: " + text);
 		}
 
 		public static void Cancel(int id)
 		{
-			if (Scheduled.RemoveAll(n => n.id == id) > 0) Debug.Log("Notification " + id + " cancelled");
+			List<ScheduledNotification> scheduled = Scheduled;
+			if (scheduled.RemoveAll(n => n.id == id) == 0) return;
+			Keep(scheduled);
+			Debug.Log("Notification " + id + " cancelled");
 		}
 	}
 }

@@ -85,6 +85,8 @@ namespace UnityEngine
 		static string Key(string label) => (label ?? "").Trim().TrimEnd(':').Trim();
 
 		public static void Press(string label) => pressed.Add(Key(label));
+		// Takes back a press that no button took: true when it was still waiting.
+		public static bool Release(string label) => pressed.Remove(Key(label));
 		public static void Type(string label, string text) => typed[Key(label)] = text;
 
 		public static void Space(float pixels) { }

@@ -23,7 +23,11 @@ namespace UnityEngine.UI
 {
 	public class Graphic : MonoBehaviour
 	{
-		public virtual Color color { get; set; } = Color.white;
+		Color? _color;
+
+		public virtual Color color { get => _color ?? Color.white; set => _color = value; }
+		// Whether a script has set the colour.
+		public bool colorSet => _color.HasValue;
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
