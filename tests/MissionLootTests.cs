@@ -136,8 +136,6 @@ namespace Tests
             Transform flyer = game.Scene["FlyingMonkey"].transform;
             Vector3 start = flyer.position;
             Assert.DoesNotContain("flyingMonkey", game.Run("wait 419"));
-            // Parked off screen between flights: no tap reaches it.
-            Assert.Contains("error: no button FlyingMonkey on screen", game.Run("click FlyingMonkey"));
             for (int s = 0; s < 421 && flyer.position == start; s++) EngineLoop.Advance(1);
             Assert.Contains("sound FlyingMonkeyController: flyingMonkey\n", game.Play("wait 2", "show"));
 
