@@ -353,8 +353,9 @@ namespace Host
                 .Concat(Object.FindObjectsOfType<FlyingMonkeyPopUp>().Where(f => f.animationParent.activeSelf).Select(f => f.animationParent.name));
             lines.Add("popups: " + (popUps.Any() ? string.Join(", ", popUps) : "none"));
             lines.AddRange(Object.FindObjectsOfType<Button>().Select(b => "button " + b.name + ": " + (b.interactable ? "on" : "off")));
-            lines.AddRange(Object.FindObjectsOfType<Text>().Select(t => t.name + ": " + t.text));
-            lines.AddRange(Object.FindObjectsOfType<Text>().Where(t => t.colorSet).Select(t => "colour " + t.name + ": " + t.color));
+            Text[] texts = Object.FindObjectsOfType<Text>();
+            lines.AddRange(texts.Select(t => t.name + ": " + t.text));
+            lines.AddRange(texts.Where(t => t.colorSet).Select(t => "colour " + t.name + ": " + t.color));
             lines.AddRange(Object.FindObjectsOfType<Image>().Where(i => i.sprite != null).Select(i => "image " + i.name + ": " + i.sprite.name));
             lines.AddRange(Object.FindObjectsOfType<Animator>().Where(a => a.CurrentState != null).Select(a => "animation " + a.name + ": " + a.CurrentState));
             lines.AddRange(Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => "sound " + s.name + ": " + s.clip.name + (s.mute ? " (muted)" : "")));
