@@ -99,8 +99,9 @@ public class DailyRewardManager : MonoBehaviour
             currentDailyReward = newReward;
         }
 
-        // Just in case retry until it finds two diferent missions - Prolly won't happen.
-        if (newReward.id == currentDailyReward.id)
+        // Just in case retry until it finds two diferent missions - Prolly won't happen. A single
+        // mission can only follow itself.
+        if (newReward.id == currentDailyReward.id && availableRewards.Count > 1)
         {
             SelectReward();
 

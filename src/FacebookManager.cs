@@ -9,8 +9,7 @@ public class FacebookManager : MonoBehaviour
 {
 	private void Start()
 	{
-		// This is a keep-first singleton. A duplicate destroys itself, yet it still reaches
-		// FB.Init below in the same call.
+		// This is a keep-first singleton. A duplicate destroys itself and leaves FB.Init to the first.
 		if (FacebookManager.instance == null)
 		{
 			FacebookManager.instance = this;
@@ -18,6 +17,7 @@ public class FacebookManager : MonoBehaviour
 		else if (FacebookManager.instance != this)
 		{
 			global::UnityEngine.Object.Destroy(base.gameObject);
+			return;
 		}
 		FB.Init(new InitDelegate(this.SetInit), new HideUnityDelegate(this.OnHideUnity), null);
 	}
@@ -151,17 +151,16 @@ public class FacebookManager : MonoBehaviour
 			this.FBLogin();
 			return;
 		}
-		// This needs TakeScreenshot to have run first. Otherwise screenShot is null and
-		// EncodeToPNG throws inside the coroutine.
 		base.StartCoroutine("SendScreenShot");
 	}
 
 	/// <summary>
-	/// ReadPixels copies from the currently active render target, so the call should happen after
-	/// rendering finishes. Size is the full screen, in RGB24 with no mipmaps.
+	/// ReadPixels copies from the currently active render target, so it waits until rendering
+	/// finishes. Size is the full screen, in RGB24 with no mipmaps.
 	/// </summary>
-	public void TakeScreenshot()
+	public IEnumerator TakeScreenshot()
 	{
+		yield return new WaitForEndOfFrame();
 		int width = Screen.width;
 		int height = Screen.height;
 		this.screenShot = new Texture2D(width, height, TextureFormat.RGB24, false);
@@ -172,8 +171,12 @@ public class FacebookManager : MonoBehaviour
 	private IEnumerator SendScreenShot()
 	{
 		// This waits until the frame is fully rendered before encoding and posting the image as
-		// multipart form field "image".
+		// multipart form field "image"; with no screenshot yet, one is taken first.
 		yield return new WaitForEndOfFrame();
+		if (this.screenShot == null)
+		{
+			yield return base.StartCoroutine(this.TakeScreenshot());
+		}
 		byte[] screenshot = this.screenShot.EncodeToPNG();
 		WWWForm wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "Screenshot.png");

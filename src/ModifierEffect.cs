@@ -59,10 +59,9 @@ public class ModifierEffect : MonoBehaviour
         while (this.timeRemaining > 0)
         {
             yield return new WaitForSeconds(1);
-            // The saved value is written before the decrement, so it lags the in-memory count by
-            // one second.
-            SaveManager.Instance.UpdateRemainingTimeOfPowerUp(powerUpId: this.referencedPowerUp.powerUpId, timeRemaining: this.timeRemaining);
+            // The saved value is written after the decrement, so it is 0 once the timer ends.
             this.timeRemaining--;
+            SaveManager.Instance.UpdateRemainingTimeOfPowerUp(powerUpId: this.referencedPowerUp.powerUpId, timeRemaining: this.timeRemaining);
         }
 
         // Reaching zero may chain straight into a new activation of the safe when

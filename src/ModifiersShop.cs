@@ -42,10 +42,10 @@ public class ModifiersShop : MonoBehaviour
             {
                 Save.PowerUpItem powerUpItemToBuy = SaveManager.Instance.GetPowerUpItemById(powerUpItemSO.powerUpId);
 
-                // Reaching the end of either currency's price list blocks every purchase only when
+                // Reaching the end of the spent currency's price list blocks the purchase only when
                 // hasMaxLevel is set. Otherwise buying continues at the last listed price.
-                if(powerUpItemToBuy.currentCoinsLevelPrice >= powerUpItemSO.levelCoinPrices.Count 
-                    || powerUpItemToBuy.currentDiamondsLevelPrice >= powerUpItemSO.levelDiamondPrices.Count)
+                if(useCoins ? powerUpItemToBuy.currentCoinsLevelPrice >= powerUpItemSO.levelCoinPrices.Count 
+                    : powerUpItemToBuy.currentDiamondsLevelPrice >= powerUpItemSO.levelDiamondPrices.Count)
                 {
                     if (powerUpItemSO.hasMaxLevel)
                     {

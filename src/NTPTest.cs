@@ -25,7 +25,7 @@ public static class NTPTest
             var hostAndPort = server.Split(':');
             var addresses = System.Net.Dns.GetHostEntry(hostAndPort[0]).AddressList;
             var ipEndPoint = new System.Net.IPEndPoint(addresses[0], hostAndPort.Length > 1 ? int.Parse(hostAndPort[1]) : 123);
-            var socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
+            using var socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
             socket.Connect(ipEndPoint);
             socket.ReceiveTimeout = 3000;
             socket.Send(ntpData);

@@ -71,26 +71,28 @@ public class PlanetGraphicElements : MonoBehaviour
         }
     }
 
-    // Start is called before the first frame update
-    void Start()
+    // OnEnable runs each time the pop-up is shown, before PlanetCtrl sets the chosen planet.
+    void OnEnable()
     {
         investigationPhase = true;
         planetStatusPhase = 0;
         setActualPlanetID(1);
-        // Runs once; the coroutine yields a single frame and does not loop, so texts are set only
-        // at start.
+        // Refreshes the texts every frame while the pop-up is shown; hiding it stops the coroutine.
         StartCoroutine(updateElementContent());
     }
 
     IEnumerator updateElementContent()
     {
-        switchPlanetIconStatus(planetStatusPhase);
-        monkeySearchIcon.sprite = planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getIconMonkey();
-        // Shows progress as current/max, for example 3/10.
-        monkeyIndexText.text = planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getActualMonkeys().ToString() + "/" + planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getMaxMonkeys().ToString();
-        timeLeftText.text = planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getTimerLeftText();
+        while (true)
+        {
+            switchPlanetIconStatus(planetStatusPhase);
+            monkeySearchIcon.sprite = planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getIconMonkey();
+            // Shows progress as current/max, for example 3/10.
+            monkeyIndexText.text = planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getActualMonkeys().ToString() + "/" + planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getMaxMonkeys().ToString();
+            timeLeftText.text = planetInfo.getSpecificPlanetStatus(getActualPlanetID()).getTimerLeftText();
 
-        yield return null;
+            yield return null;
+        }
     }
 
 }

@@ -28,7 +28,7 @@ public class UnityAnalyticsManager : Singleton<UnityAnalyticsManager>
 			{"inactive_time", inactive_time},
 			{"total_playtime", totalPlayTime},
 			{"last_unlocked_monkey", lastUnlockedMonkey},
-			{"last_unlocked_monakey_counter", lastUnlockedMonkeyCounter}
+			{"last_unlocked_monkey_counter", lastUnlockedMonkeyCounter}
 		};
 		
 		Analytics.CustomEvent("Initialize Game", eventData);
@@ -41,7 +41,7 @@ public class UnityAnalyticsManager : Singleton<UnityAnalyticsManager>
 			{"inactive_time", inactive_time},
 			{"total_playtime", totalPlayTime},
 			{"last_unlocked_monkey", lastUnlockedMonkey},
-			{"last_unlocked_monakey_counter", lastUnlockedMonkeyCounter}
+			{"last_unlocked_monkey_counter", lastUnlockedMonkeyCounter}
 		};
 		
 		Analytics.CustomEvent("Resume Game", eventData);

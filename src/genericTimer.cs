@@ -54,8 +54,12 @@ public class genericTimer : MonoBehaviour
             {
                 finished = false;
 
-                // The last frame usually overshoots below zero, which ends the loop.
+                // The last frame usually overshoots below zero, which ends the loop at once.
                 timeLeft -= Time.deltaTime;
+                if (timeLeft < 0)
+                {
+                    break;
+                }
 
                 // division between hours and minutes
                 int hours = Mathf.FloorToInt(timeLeft / 3600);

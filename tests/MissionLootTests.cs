@@ -71,6 +71,13 @@ namespace Tests
             Assert.NotSame(mission, DailyRewardManager.instance.CurrentDailyReward);
             Assert.Contains("MissionRowProgress: 0/", screen);
             Assert.Contains("button ClaimMissionButton: off\n", screen);
+
+            // With a single mission to pick from, it follows itself.
+            DailyRewardSO only = DailyRewardManager.instance.availableRewards[0];
+            DailyRewardManager.instance.availableRewards.RemoveRange(1, DailyRewardManager.instance.availableRewards.Count - 1);
+            DailyRewardManager.instance.ReclaimReward();
+            Assert.Equal(only.id, DailyRewardManager.instance.CurrentDailyReward.id);
+            Assert.Equal(only.timeToComplete, DailyRewardManager.instance.RemainingTime);
         }
 
         [Fact]

@@ -58,12 +58,13 @@ namespace Tests
             game.Run("click BuyPowerUpCoins_HappyMonkey");
             game.Run("click BuyPowerUpCoins_HappyMonkey");
             Assert.Equal(coins - 10000, Coins);
-            // The last level of either price is reached: nothing more is sold, that price turns grey.
-            output = game.Run("click BuyPowerUpCoins_HappyMonkey") + game.Run("click BuyPowerUpDiamonds_HappyMonkey");
+            // The last level of the coin price is reached: nothing more is sold for coins, that price turns grey.
+            output = game.Run("click BuyPowerUpCoins_HappyMonkey");
             Assert.Contains("sound UIFXSource: storeProhibed\n", output);
             Assert.DoesNotContain("coins:", output);
-            Assert.DoesNotContain("diamonds:", output);
             Assert.Equal(Color.grey, game.Scene.Get<Text>("PowerUpCoinsPrice_HappyMonkey").color);
+            // The diamond price has levels left: diamonds still buy.
+            Assert.Contains("diamonds: 85\n", game.Run("click BuyPowerUpDiamonds_HappyMonkey"));
         }
 
         [Fact]

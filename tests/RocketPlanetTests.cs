@@ -49,7 +49,8 @@ namespace Tests
             string refused = Fuse(game, 0);
             Assert.Contains("HandPlanetLocked: Unlock this planet first!", refused);
             Assert.Contains("sound UIFXSource: storeProhibed", refused);
-            Assert.Contains("InvalidFusionParticle", game.Run("objects"));
+            // Shown once, though the two stay overlapped for the rest of the drag.
+            Assert.Single(Regex.Matches(game.Run("objects"), @"InvalidFusionParticle\(Clone\)"));
             Assert.Contains("room 0 monkeys: order 2 x1, order 6 x2\n", game.Run("show"));
 
             game.Run("click CloseNewMonkeyButton");
@@ -189,8 +190,15 @@ namespace Tests
             Assert.Contains("PlanetTimeLeftText: Instant\n", open);
             Assert.Same(game.Scene.Get<PlanetStatusHandler>("PlanetStatus_0").surveyIcon, game.Scene.Get<Image>("PlanetStatusIcon").sprite);
             Assert.True(game.Scene["Shuttle"].activeSelf);
+            // The texts follow the planet's status while shown, and again when shown anew.
+            string shown = Regex.Match(game.Run("wait 1"), @"PlanetMonkeysText: \d+/3\n").Value;
+            Assert.NotEmpty(shown);
             Assert.Contains("popups: none\n", game.Run("click ClosePlanetStatusButton"));
-            Assert.Contains("popups: PlanetStatusPopUp\n", game.Run("click PlanetStatusButton"));
+            game.Run("wait 1");
+            open = game.Run("click PlanetStatusButton");
+            Assert.Contains("popups: PlanetStatusPopUp\n", open);
+            Assert.Matches(new Regex(@"PlanetMonkeysText: \d+/3\n"), open);
+            Assert.DoesNotContain(shown, open);
         }
 
         [Fact]

@@ -137,7 +137,7 @@ namespace Tests
             game.Run("click LootBoxButton");
             game.Run("click LootBoxDiamondButton");
             Assert.Equal(new[] { "Initialize Game", "Close Game", "Resume Game", "Use LootBox" }, Analytics.Events.Select(e => e.name));
-            Assert.Equal(new[] { "inactive_time", "total_playtime", "last_unlocked_monkey", "last_unlocked_monakey_counter" }, Analytics.Events[0].data.Keys);
+            Assert.Equal(new[] { "inactive_time", "total_playtime", "last_unlocked_monkey", "last_unlocked_monkey_counter" }, Analytics.Events[0].data.Keys);
             Assert.Contains("sesion_playtime", Analytics.Events[1].data.Keys);
             Assert.Contains("inactive_time", Analytics.Events[2].data.Keys);
             Assert.Contains("time_separation", Analytics.Events[3].data.Keys);
@@ -146,12 +146,22 @@ namespace Tests
         [Fact]
         public void J26_ShareLogsInAndTakesTheScreenshotThenUploadsIt()
         {
-            Commands game = TestGame.Start();
+            string folder = TestGame.NewSaveFolder();
+            Commands game = TestGame.Start(folder);
             game.Run("click OptionsButton");
-            Assert.Contains("FB is logged in with publish permission", game.Run("click ShareButton"));
+            string login = game.Run("click ShareButton");
+            Assert.Contains("FB is logged in with publish permission", login);
+            // The screen is read once the frame is drawn.
+            Assert.DoesNotContain("ReadPixels", login);
             Assert.Contains("UploadSuccessScreen: Screenshot shared!", game.Run("click ShareButton"));
             FB.FailApiForTests(true);
             Assert.Contains("UploadFailScreen: The upload failed.", game.Run("click ShareButton"));
+            FB.FailApiForTests(false);
+            // Still logged in at the next start, with no screenshot taken yet: one is taken and uploaded.
+            game.Run("quit");
+            game = Program.Start(folder);
+            game.Run("click OptionsButton");
+            Assert.Contains("UploadSuccessScreen: Screenshot shared!", game.Run("click ShareButton") + game.Run("wait 0.1"));
             Assert.Contains("Logout Successful", game.Run("click LogOutFacebookButton"));
         }
 

@@ -77,7 +77,7 @@ namespace Misc
         public void RenameDefaultDataPath(string oldDataPath)
         {
             // Moves the save file from the old folder prefix to the current persistent data path.
-            ES2.Rename(oldDataPath+GetFileName(),GetFileName());
+            ES2.Rename(oldDataPath+GetFileName().Substring(Application.persistentDataPath.Length),GetFileName());
         }
         
         private string GetFileNameAndSettings()

@@ -24,6 +24,7 @@ namespace UnityEngine
 		double resumeAt;
 		bool endOfFrame;
 		Coroutine waitingFor;
+		internal static bool endOfFramePass;
 
 		internal static bool CanStart(MonoBehaviour owner)
 		{
@@ -53,6 +54,7 @@ namespace UnityEngine
 		{
 			var list = EngineLoop.coroutines;
 			int n = list.Count;
+			Coroutine.endOfFramePass = endOfFramePass;
 			for (int i = 0; i < n; i++)
 			{
 				Coroutine c = list[i];
@@ -60,6 +62,7 @@ namespace UnityEngine
 				if (c.resumeAt > Time.now + 1e-6 || c.waitingFor != null && !c.waitingFor.done) continue;
 				c.MoveNext();
 			}
+			Coroutine.endOfFramePass = false;
 			if (endOfFramePass) list.RemoveAll(c => c.done);
 		}
 

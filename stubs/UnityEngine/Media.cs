@@ -22,8 +22,12 @@ namespace UnityEngine
 			format = textureFormat;
 		}
 
-		// There is no rendered screen: the texture stays blank.
-		public void ReadPixels(Rect source, int destX, int destY) { }
+		// There is no rendered screen: the texture stays blank. As in Unity, the screen can be read
+		// only once the frame is drawn (after WaitForEndOfFrame).
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			if (!Coroutine.endOfFramePass) Debug.LogError("ReadPixels called outside the drawing frame");
+		}
 		public void Apply() { }
 
 		public byte[] EncodeToPNG()

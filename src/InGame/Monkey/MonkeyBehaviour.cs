@@ -29,6 +29,8 @@ namespace InGame.Monkey
         private Vector2[] _coinTapProb;
         private bool _beingDrag;
         private bool _isSpecial;
+        // Set once this drag was refused a fusion on a locked planet, so the refusal plays once.
+        private bool _lockedFusionRefused;
         private SpriteRenderer _spriteRenderer;
         private LTDescr _moveTweenDescr;
 
@@ -90,6 +92,7 @@ namespace InGame.Monkey
             }
             GetComponent<Transformer>().enabled = true;
             _beingDrag = true;
+            _lockedFusionRefused = false;
             if (_moveTweenDescr != null)
             {
                 // Cancels the wander tween so it does not fight the drag for the position.
@@ -121,8 +124,8 @@ namespace InGame.Monkey
 
 
         /// <summary>
-        /// Mouse path for tap rewards; touch taps are handled in Update with a hold-time check
-        /// instead.
+        /// Mouse path for tap rewards; touch taps, which Unity also sends here as mouse presses, are
+        /// handled in Update with a hold-time check instead.
         /// </summary>
         private void OnMouseDown()
         {
@@ -132,7 +135,7 @@ namespace InGame.Monkey
                 return;
             }
 
-            if (!_beingDrag)
+            if (!_beingDrag && Input.touchCount == 0)
             {
                 ParticleManager.Instance.GenerateParticle(ParticleType.CoinTap, transform.position + Vector3.up*.5f + Vector3.left*0.2f);
                 GameManager.Instance.UpdateCoins((decimal)Maths.Choose(this._coinTapProb));
@@ -204,6 +207,7 @@ namespace InGame.Monkey
                     // If PLANET LOCKED --> No planet buildable.
                     if (!RoomsManager.Instance.currentRoom.referencedPlanet.isUnlocked)
                     {
+                        _lockedFusionRefused = true;
                         EffectController.Instance.playProhibedStore();
                         TutorialManager.Instance.ShowSpawnable("HandPlanetLocked");
                         ParticleManager.Instance.GenerateParticle(ParticleType.InvalidFusion, other.transform.position);
@@ -265,9 +269,14 @@ namespace InGame.Monkey
                 // If both monkeys are special.
                 if (_isSpecial && collision.GetComponent<MonkeyBehaviour>()._isSpecial)
                 {
-                    // If PLANET LOCKED --> No planet buildable.
+                    // If PLANET LOCKED --> No planet buildable; the refusal plays once a drag.
                     if (!RoomsManager.Instance.currentRoom.referencedPlanet.isUnlocked)
                     {
+                        if (_lockedFusionRefused)
+                        {
+                            return;
+                        }
+                        _lockedFusionRefused = true;
                         EffectController.Instance.playProhibedStore();
                         TutorialManager.Instance.ShowSpawnable("HandPlanetLocked");
                         ParticleManager.Instance.GenerateParticle(ParticleType.InvalidFusion, collision.transform.position);
@@ -363,9 +372,9 @@ namespace InGame.Monkey
                 }
             }
 
-            // Uses the frame delta of touch 0 only, so the timing follows the first finger.
+            // Adds the frame time while touch 0 is down, so a finger held still counts too.
             if(Input.touchCount > 0 && hasBeenTapped)
-                this.acumTime += Input.GetTouch(0).deltaTime;
+                this.acumTime += Time.deltaTime;
 
             if (Input.touchCount > 0)
             {

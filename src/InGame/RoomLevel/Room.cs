@@ -178,7 +178,7 @@ namespace InGame.RoomLevel
                 var monkeySo = MonkeyManager.Instance.monkeyList.FirstOrDefault(x => x.order == order);
                 if (monkeySo != null)
                 {
-                    monkeyReferences.Add(new MonkeyReference {monkey = monkeySo, amount = amount});
+                    monkeyReferences.Add(new MonkeyReference {monkey = monkeySo, amount = Mathf.Clamp(amount, 0, MaxCapacity)});
                     if (amount < 0)
                     {
                         PersistentSingleton<RoomsManager>.Instance.CheckForSpaceInRooms();

@@ -58,7 +58,11 @@ namespace InGame.Tutorial
 			
 			// Uses the current _partIndex, not the partIndex argument.
 			_tutorialAsset._tutorialParts[this._partIndex]._tutorialSteps[stepIndex].SaveStep(tutorialStates);
-			RefreshTutorialElements();
+			// Before the first lookup there is no dictionary yet; that lookup builds it.
+			if (_tutorialElementsDictionary != null)
+			{
+				RefreshTutorialElements();
+			}
 		}
 		
 		public void LoadSceneStep(int partIndex, int stepIndex)
