@@ -17,13 +17,13 @@ public class LocalNotificationsManager : MonoBehaviour
 		string aText = "Monkeynauts";
 		switch (notificationID)
 		{
-			case 1:
+			case TheSafeNotificationID:
 				aText = LanguageManager.Instance.GetTextValue("THE_SAFE_NOTIFICATION.Key");
 				break;
-			case 2:
+			case HappyMonkeyNotificationID:
 				aText = LanguageManager.Instance.GetTextValue("HAPPY_MONKEY_NOTIFICATION.Key");
 				break;
-			case 3:
+			case SadMonkeyNotificationID:
 				aText = LanguageManager.Instance.GetTextValue("SAD_MONKEY_NOTIFICATION.Key");
 				break;
 		}

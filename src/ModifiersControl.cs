@@ -166,13 +166,13 @@ public class ModifiersControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Power-up id 1 is used here as the safe and is also passed as the notification id.
+    /// Power-up id 1 is used here as the safe.
     /// </summary>
     public void ReactivateTheSafePowerUp()
     {
         Save.PowerUpItem safe = SaveManager.Instance.GetPowerUpItemById(1);
         ActivateEffect(1, safe.currentDuration);
-        LocalNotificationsManager.instance.ScheduleNotification(1, safe.currentDuration);
+        LocalNotificationsManager.instance.ScheduleNotification(LocalNotificationsManager.TheSafeNotificationID, safe.currentDuration);
     }
 
     #region HelpersFunctions

@@ -235,14 +235,14 @@ public class ModifiersShop : MonoBehaviour
 
     private void SchedulePowerUpNotification(int powerUpID, int time)
     {
-        // Maps power-up ids to notification ids: 1 to 1 and 3 to 2. Other ids schedule nothing.
+        // The Safe (id 1) and Happy Monkey (id 3) schedule their notifications; other ids nothing.
         switch (powerUpID)
         {
             case 1:
-                LocalNotificationsManager.instance.ScheduleNotification(1, time);
+                LocalNotificationsManager.instance.ScheduleNotification(LocalNotificationsManager.TheSafeNotificationID, time);
                 break;
             case 3:
-                LocalNotificationsManager.instance.ScheduleNotification(2, time);
+                LocalNotificationsManager.instance.ScheduleNotification(LocalNotificationsManager.HappyMonkeyNotificationID, time);
                 break;
         }
     }

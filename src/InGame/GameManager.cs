@@ -49,7 +49,7 @@ namespace InGame
 	        Debug.Log($"InitializeGameEvent, LastClosedTime: {_gameLastClosedTime}, abosolute start playtime: {_absoluteStartPlayTime}, Session start playtime: {_sessionStartPlayTime}".SetColor(Colors.fuchsia));
 	        Save.Monkey lastUnlockedMonkey = Singleton<Monkey.MonkeyManager>.Instance.LastUnlockedMonkey;
 			Singleton<UnityAnalyticsManager>.Instance.InitializeGameEvnt(TimeSinceApplicationWasClosed, TotalPlayTime, this.GetMonkeyName(lastUnlockedMonkey.monkeyOrder), lastUnlockedMonkey.amount);
-			LocalNotificationsManager.instance.CancelNotification(3);
+			LocalNotificationsManager.instance.CancelNotification(LocalNotificationsManager.SadMonkeyNotificationID);
 			this.currentCoins = PersistentSingleton<SaveManager>.Instance.LoadCoins();
 			PersistentSingleton<TextManager>.Instance.UpdateCoinsAmount(this.currentCoins);
 			this.currentDiamonds = PersistentSingleton<SaveManager>.Instance.LoadDiamonds();
@@ -195,7 +195,7 @@ namespace InGame
 				if (LocalNotificationsManager.instance != null)
 				{
 					this.SaveToCloud();
-					LocalNotificationsManager.instance.ScheduleNotification(3, this.secondsADay);
+					LocalNotificationsManager.instance.ScheduleNotification(LocalNotificationsManager.SadMonkeyNotificationID, this.secondsADay);
 				}
 				Debug.Log($"CloseGameEvent, LastClosedTime: {_gameLastClosedTime}, abosolute start playtime: {_absoluteStartPlayTime}, Session start playtime: {_sessionStartPlayTime}".SetColor(Colors.fuchsia));
 				Save.Monkey lastUnlockedMonkey = Singleton<Monkey.MonkeyManager>.Instance.LastUnlockedMonkey;
@@ -211,7 +211,7 @@ namespace InGame
 				Singleton<UnityAnalyticsManager>.Instance.ResumeGameEvent(TimeSinceApplicationWasClosed, TotalPlayTime, this.GetMonkeyName(lastUnlockedMonkey.monkeyOrder), lastUnlockedMonkey.amount);
 				// No null check here, unlike the pause branch. This assumes
 				// LocalNotificationsManager.instance is set by the time the game resumes.
-				LocalNotificationsManager.instance.CancelNotification(3);
+				LocalNotificationsManager.instance.CancelNotification(LocalNotificationsManager.SadMonkeyNotificationID);
 			}
 		}
 
@@ -235,7 +235,7 @@ namespace InGame
 		private void OnApplicationQuit()
 		{
 			this.SaveToCloud();
-			LocalNotificationsManager.instance.ScheduleNotification(3, this.secondsADay);
+			LocalNotificationsManager.instance.ScheduleNotification(LocalNotificationsManager.SadMonkeyNotificationID, this.secondsADay);
 		}
 
 		public void SaveToCloud()
