@@ -51,7 +51,7 @@ public class DailyRewardUI : MonoBehaviour
     {
         // Hours wraps at 24 because Days is never shown, so a remaining time of 90000 seconds
         // reads as 01:00:00, not 25:00:00.
-        TimeSpan timeSpan = TimeSpan.FromSeconds((double)DailyRewardManager.instance.RemainingTime);
+        TimeSpan timeSpan = TimeSpan.FromSeconds(DailyRewardManager.instance.RemainingTime);
         this.remainingTimeText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
     }
 

@@ -164,7 +164,7 @@ public class FacebookManager : MonoBehaviour
 		int width = Screen.width;
 		int height = Screen.height;
 		this.screenShot = new Texture2D(width, height, TextureFormat.RGB24, false);
-		this.screenShot.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+		this.screenShot.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		this.screenShot.Apply();
 	}
 

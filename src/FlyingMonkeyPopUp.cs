@@ -88,10 +88,10 @@ public class FlyingMonkeyPopUp : MonoBehaviour
         switch (currentReward.type)
         {
             case RewardType.Coins:
-                GameManager.Instance.UpdateCoins((decimal)currentReward.value);
+                GameManager.Instance.UpdateCoins(currentReward.value);
                 break;
             case RewardType.Diamond:
-                GameManager.Instance.UpdateDiamonds((decimal)currentReward.value);
+                GameManager.Instance.UpdateDiamonds(currentReward.value);
                 break;
         }
         animationParent.SetActive(false);

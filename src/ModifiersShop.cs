@@ -64,11 +64,11 @@ public class ModifiersShop : MonoBehaviour
                     {
                         // Past the end of the price list the price stays at the last entry; a
                         // level of 5 on a 3-entry list pays entry 2.
-                        powerUpPrice = (decimal)powerUpItemSO.levelCoinPrices[powerUpItemSO.levelCoinPrices.Count - 1];
+                        powerUpPrice = powerUpItemSO.levelCoinPrices[powerUpItemSO.levelCoinPrices.Count - 1];
                     }
                     else
                     {
-                        powerUpPrice = (decimal)powerUpItemSO.levelCoinPrices[powerUpItemToBuy.currentCoinsLevelPrice];
+                        powerUpPrice = powerUpItemSO.levelCoinPrices[powerUpItemToBuy.currentCoinsLevelPrice];
                     }
                    
                 }
@@ -77,11 +77,11 @@ public class ModifiersShop : MonoBehaviour
                 {
                     if (powerUpItemToBuy.currentDiamondsLevelPrice >= powerUpItemSO.levelDiamondPrices.Count)
                     {
-                        powerUpPrice = (decimal)powerUpItemSO.levelDiamondPrices[powerUpItemSO.levelDiamondPrices.Count - 1];
+                        powerUpPrice = powerUpItemSO.levelDiamondPrices[powerUpItemSO.levelDiamondPrices.Count - 1];
                     }
                     else
                     {
-                        powerUpPrice = (decimal)powerUpItemSO.levelDiamondPrices[powerUpItemToBuy.currentDiamondsLevelPrice];
+                        powerUpPrice = powerUpItemSO.levelDiamondPrices[powerUpItemToBuy.currentDiamondsLevelPrice];
                     }
                    
                 }
@@ -171,11 +171,11 @@ public class ModifiersShop : MonoBehaviour
 
         if(powerUpItemToBuy.currentCoinsLevelPrice >= powerupItemSO.levelCoinPrices.Count)
         {
-            powerUpPrice = (decimal)powerupItemSO.levelCoinPrices[powerupItemSO.levelCoinPrices.Count - 1];
+            powerUpPrice = powerupItemSO.levelCoinPrices[powerupItemSO.levelCoinPrices.Count - 1];
         }
         else
         {
-            powerUpPrice = (decimal)powerupItemSO.levelCoinPrices[powerUpItemToBuy.currentCoinsLevelPrice];
+            powerUpPrice = powerupItemSO.levelCoinPrices[powerUpItemToBuy.currentCoinsLevelPrice];
         }
 
         decimal currentMoney = GameManager.Instance.currentCoins;
@@ -204,11 +204,11 @@ public class ModifiersShop : MonoBehaviour
 
         if (powerUpItemToBuy.currentDiamondsLevelPrice >= powerupItemSO.levelDiamondPrices.Count)
         {
-            powerUpPrice = (decimal)powerupItemSO.levelDiamondPrices[powerupItemSO.levelDiamondPrices.Count - 1];
+            powerUpPrice = powerupItemSO.levelDiamondPrices[powerupItemSO.levelDiamondPrices.Count - 1];
         }
         else
         {
-            powerUpPrice = (decimal)powerupItemSO.levelDiamondPrices[powerUpItemToBuy.currentDiamondsLevelPrice];
+            powerUpPrice = powerupItemSO.levelDiamondPrices[powerUpItemToBuy.currentDiamondsLevelPrice];
         }
 
         decimal currentMoney = GameManager.Instance.currentDiamonds;

@@ -85,7 +85,7 @@ public class MonkeyShop : MonoBehaviour
     /// </summary>
     public bool BuyMonkeyWithDiamonds(MonkeyItemSO monkeyItemSO)
     {
-        decimal monkeyPrice = (decimal)monkeyItemSO.diamondPrice;
+        decimal monkeyPrice = monkeyItemSO.diamondPrice;
         decimal currentDiamonds = SaveManager.Instance.LoadDiamonds();
 
         if (currentDiamonds >= monkeyPrice)
@@ -124,7 +124,7 @@ public class MonkeyShop : MonoBehaviour
 
     public bool HasDiamondsToBuyMonkey(MonkeyItemSO monkeyItemSO)
     {
-        decimal monkeyPrice = (decimal)monkeyItemSO.diamondPrice;
+        decimal monkeyPrice = monkeyItemSO.diamondPrice;
         decimal currentDiamonds = SaveManager.Instance.LoadDiamonds();
 
         if (currentDiamonds >= monkeyPrice)

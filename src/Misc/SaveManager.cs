@@ -431,7 +431,7 @@ namespace Misc
         {
             // ToBinary keeps the DateTime Kind, so FromBinary restores local or UTC times
             // unchanged.
-            ES2.Save<System.Int64>((System.Int64) absoluteStartPlayTime.ToBinary(), GetFileNameAndSettings() + Constants.SaveKeys.ABSOLUTE_START_PLAY_TIME);
+            ES2.Save<System.Int64>(absoluteStartPlayTime.ToBinary(), GetFileNameAndSettings() + Constants.SaveKeys.ABSOLUTE_START_PLAY_TIME);
         }
         public System.DateTime LoadAbsoluteStartPlayTime()
         {
@@ -448,7 +448,7 @@ namespace Misc
         }
         public void SaveGameLastClosedTime(System.DateTime gameLastClosedTime)
         {
-            ES2.Save<System.Int64>((System.Int64) gameLastClosedTime.ToBinary(), GetFileNameAndSettings() + Constants.SaveKeys.GAME_LAST_CLOSED_TIME);
+            ES2.Save<System.Int64>(gameLastClosedTime.ToBinary(), GetFileNameAndSettings() + Constants.SaveKeys.GAME_LAST_CLOSED_TIME);
         }
 
         public System.DateTime LoadGameLastClosedTime()
@@ -464,7 +464,7 @@ namespace Misc
 
         public void SaveLastLootBoxUsedTime(System.DateTime lastLootBoxUsedTime)
         {
-            ES2.Save<System.Int64>((System.Int64) lastLootBoxUsedTime.ToBinary(), GetFileNameAndSettings() + Constants.SaveKeys.LAST_LOOT_BOX_USED_TIME);
+            ES2.Save<System.Int64>(lastLootBoxUsedTime.ToBinary(), GetFileNameAndSettings() + Constants.SaveKeys.LAST_LOOT_BOX_USED_TIME);
         }
 
         public System.DateTime LoadLastLootBoxUsedTime()
