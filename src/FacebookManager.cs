@@ -16,17 +16,17 @@ public class FacebookManager : MonoBehaviour
 		}
 		else if (FacebookManager.instance != this)
 		{
-			global::UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(base.gameObject);
 			return;
 		}
-		FB.Init(new InitDelegate(this.SetInit), new HideUnityDelegate(this.OnHideUnity), null);
+		FB.Init(this.SetInit, this.OnHideUnity, null);
 	}
 
 	private void InitializeFacebook()
 	{
 		if (!FB.IsInitialized)
 		{
-			FB.Init(new InitDelegate(this.SetInit), new HideUnityDelegate(this.OnHideUnity), null);
+			FB.Init(this.SetInit, this.OnHideUnity, null);
 		}
 	}
 
@@ -90,7 +90,7 @@ public class FacebookManager : MonoBehaviour
 		FB.LogInWithReadPermissions(new List<string>
 		{
 			"user_friends"
-		}, new FacebookDelegate<ILoginResult>(this.AuthCallBack));
+		}, this.AuthCallBack);
 	}
 
 	private void LoginWithPublishPermission()
@@ -98,7 +98,7 @@ public class FacebookManager : MonoBehaviour
 		FB.LogInWithPublishPermissions(new List<string>
 		{
 			"publish_actions"
-		}, new FacebookDelegate<ILoginResult>(this.PublishCallBack));
+		}, this.PublishCallBack);
 	}
 
 	private void PublishCallBack(IResult result)
@@ -180,7 +180,7 @@ public class FacebookManager : MonoBehaviour
 		byte[] screenshot = this.screenShot.EncodeToPNG();
 		WWWForm wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "Screenshot.png");
-		FB.API("me/photos", HttpMethod.POST, new FacebookDelegate<IGraphResult>(this.ScreenShotCallback), wwwForm);
+		FB.API("me/photos", HttpMethod.POST, this.ScreenShotCallback, wwwForm);
 		yield break;
 	}
 

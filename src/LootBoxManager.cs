@@ -3,6 +3,7 @@ using System.Collections;
 using Misc;
 using Misc.Singletons;
 using UnityEngine;
+using Utility.StringExtentions;
 
 public class LootBoxManager : MonoBehaviour
 {
@@ -109,7 +110,7 @@ public class LootBoxManager : MonoBehaviour
 		Singleton<UnityAnalyticsManager>.Instance.UseLootBoxEvent(this.UsedLoodBoxTimeSeparation);
 		this._lastTimeUsedLootBox = DateTime.Now;
 		PersistentSingleton<SaveManager>.Instance.SaveLastLootBoxUsedTime(_lastTimeUsedLootBox);
-		Debug.Log("LastUsedLootBoxTime: " + _lastTimeUsedLootBox + Utility.StringExtentions.StringExtentions.SetColor(", Save", Utility.StringExtentions.Colors.fuchsia));
+		Debug.Log("LastUsedLootBoxTime: " + _lastTimeUsedLootBox + ", Save".SetColor(Colors.fuchsia));
 	}
 
 	public double UsedLoodBoxTimeSeparation

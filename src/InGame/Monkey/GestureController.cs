@@ -20,17 +20,17 @@ namespace InGame.Monkey
 		{
 			this._transformGesture = base.GetComponent<TransformGesture>();
 			this._tapGesture = base.GetComponent<TapGesture>();
-			this._transformGesture.TransformStarted += new EventHandler<EventArgs>(this.StartMovementHandler);
-			this._transformGesture.TransformCompleted += new EventHandler<EventArgs>(this.EndMovementHandler);
-			this._tapGesture.Tapped += new EventHandler<EventArgs>(this.TapHandler);
+			this._transformGesture.TransformStarted += this.StartMovementHandler;
+			this._transformGesture.TransformCompleted += this.EndMovementHandler;
+			this._tapGesture.Tapped += this.TapHandler;
 		}
 
 		private void OnDisable()
 		{
 			// Removal works because delegates created from the same instance method compare equal.
-			this._transformGesture.TransformStarted -= new EventHandler<EventArgs>(this.StartMovementHandler);
-			this._transformGesture.TransformCompleted -= new EventHandler<EventArgs>(this.EndMovementHandler);
-			this._tapGesture.Tapped -= new EventHandler<EventArgs>(this.TapHandler);
+			this._transformGesture.TransformStarted -= this.StartMovementHandler;
+			this._transformGesture.TransformCompleted -= this.EndMovementHandler;
+			this._tapGesture.Tapped -= this.TapHandler;
 		}
 
 		private void StartMovementHandler(object sender, EventArgs e)
