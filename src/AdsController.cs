@@ -32,10 +32,8 @@ public class AdsController : MonoBehaviour, INonSkippableVideoAdListener {
     public AdResult currentResult;
 
     void Start () {
-        // The key is a placeholder written twice; initialize must receive the real app key before
-        // any ad can load.
+        // The key is a placeholder; initialize must receive the real app key before any ad can load.
         string appKey = "YOUR_APPODEAL_APP_KEY";
-        appKey = "YOUR_APPODEAL_APP_KEY";
         Appodeal.disableLocationPermissionCheck();
         Appodeal.initialize(appKey, Appodeal.NON_SKIPPABLE_VIDEO);
         // The SDK calls back into this object; the close callback only stores the result so that

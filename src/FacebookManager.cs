@@ -44,12 +44,7 @@ public class FacebookManager : MonoBehaviour
 
 	public bool IsLoggedIn()
 	{
-		bool result = false;
-		if (FB.IsLoggedIn)
-		{
-			result = true;
-		}
-		return result;
+		return FB.IsLoggedIn;
 	}
 
 	public void LogOutFacebook()
@@ -141,7 +136,6 @@ public class FacebookManager : MonoBehaviour
 			yield return null;
 		}
 		MonoBehaviour.print("Logout Successful");
-		yield break;
 	}
 
 	public void ShareScreenShot()
@@ -181,7 +175,6 @@ public class FacebookManager : MonoBehaviour
 		WWWForm wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "Screenshot.png");
 		FB.API("me/photos", HttpMethod.POST, this.ScreenShotCallback, wwwForm);
-		yield break;
 	}
 
 	private void ScreenShotCallback(IGraphResult result)

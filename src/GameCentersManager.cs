@@ -85,7 +85,6 @@ public class GameCentersManager : MonoBehaviour
 		{
 			CloudSavedGames.Save(cloudSaveGameName, PersistentSingleton<SaveManager>.Instance.LoadBoughtDiamondsFile(), null);
 		}
-		yield break;
 	}
 
 	private void GetDataFromICloud()

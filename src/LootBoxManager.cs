@@ -42,7 +42,6 @@ public class LootBoxManager : MonoBehaviour
 		}
 		this.remainingTime = 0f;
 		this.canReclaimLootBox = true;
-		yield break;
 	}
 
 	private void OnApplicationPause(bool isPaused)

@@ -189,8 +189,7 @@ public class ModifierEffect : MonoBehaviour
 
     public Save.PowerUpItem GetPowerUpItem()
     {
-        Save.PowerUpItem result = SaveManager.Instance.GetPowerUpItemById(this.referencedPowerUp.powerUpId);
-        return result;
+        return SaveManager.Instance.GetPowerUpItemById(this.referencedPowerUp.powerUpId);
     }
 
         

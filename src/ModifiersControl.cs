@@ -137,16 +137,14 @@ public class ModifiersControl : MonoBehaviour
     {
         // An unmatched name yields a fresh default item, so this returns its default rather than
         // failing.
-        float time = GetPowerUpItemByName(powerUpName: MiracleOfLifeName).currentSpawnRatio;
-        return time;
+        return GetPowerUpItemByName(powerUpName: MiracleOfLifeName).currentSpawnRatio;
     }
 
     public int GetMiracleOfLifeLevel()
     {
         // Bought with either currency: each raises only its own price level.
         Save.PowerUpItem item = GetPowerUpItemByName(powerUpName: MiracleOfLifeName);
-        int level = item.currentCoinsLevelPrice + item.currentDiamondsLevelPrice;
-        return level;
+        return item.currentCoinsLevelPrice + item.currentDiamondsLevelPrice;
     }
 
     /// <summary>

@@ -252,7 +252,6 @@ namespace InGame
 				yield return new WaitForSeconds(this.secondsToSave);
 				this.SaveToCloud();
 			}
-			yield break;
 		}
 	}
 }

@@ -26,9 +26,8 @@ namespace InGame.RoomLevel
         public static Vector3 PickRandomPositionInsideRoom(Bounds roomBounds, Vector3 spriteOffset)
         {
             roomBounds.size -= spriteOffset;
-            var pos = new Vector3(Random.Range(roomBounds.min.x, roomBounds.max.x),
+            return new Vector3(Random.Range(roomBounds.min.x, roomBounds.max.x),
                 Random.Range(roomBounds.min.y, roomBounds.max.y), -1);
-            return pos;
         }
     }
 }
