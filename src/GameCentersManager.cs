@@ -72,13 +72,13 @@ public class GameCentersManager : MonoBehaviour
 
 	private void SaveToGoogleCloud()
 	{
-		base.StartCoroutine(this.MakeScreenshotAndSaveGameData());
+		base.StartCoroutine(this.SaveGameDataAtEndOfFrame());
 	}
 
 	/// <summary>
 	/// Waits one rendered frame, then saves the bought-diamonds file to the cloud, if there is one.
 	/// </summary>
-	private IEnumerator MakeScreenshotAndSaveGameData()
+	private IEnumerator SaveGameDataAtEndOfFrame()
 	{
 		yield return new WaitForEndOfFrame();
 		if (PersistentSingleton<SaveManager>.Instance.HasDiamondBoughtFile())

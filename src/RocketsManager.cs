@@ -216,15 +216,11 @@ public class RocketsManager : MonoBehaviour
         LeanTween.moveLocalX(rocketInBar, endPosition.localPosition.x, timeToEnd);
     }
 
-    /// <summary>
-    /// The remainingTime parameter holds elapsed time here; callers pass total minus time left.
-    /// </summary>
-    float GetRemainigPosition(float yStartPosition, float yEndPosition, float remainingTime, float totalTime)
+    float GetRemainigPosition(float startPosition, float endPosition, float elapsedTime, float totalTime)
     {
         // Mathf.Lerp clamps its fraction to 0..1, so a time left above the total puts the icon at
         // the start.
-        float currentPosition = Mathf.Lerp(yStartPosition, yEndPosition, remainingTime / totalTime);
-        return currentPosition;
+        return Mathf.Lerp(startPosition, endPosition, elapsedTime / totalTime);
     }
 
     public void SaveRockets()

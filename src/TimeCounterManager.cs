@@ -32,10 +32,10 @@ public class TimeCounterManager : MonoBehaviour
         }
 
         long longDate = Int64.Parse(binaryToDate);
-        DateTime lastJackpotDate = DateTime.FromBinary(longDate);
+        DateTime lastClosedDate = DateTime.FromBinary(longDate);
 
 
-        TimeSpan difference = currentTime.Subtract(lastJackpotDate);       //funcion que resta cual es la diferencia entre el tiempo del ultimo quitTime y de ahora
+        TimeSpan difference = currentTime.Subtract(lastClosedDate);       //funcion que resta cual es la diferencia entre el tiempo del ultimo quitTime y de ahora
 
         totalOffline = difference.TotalSeconds;
 
@@ -60,9 +60,9 @@ public class TimeCounterManager : MonoBehaviour
                 var currentTime = DateTime.FromBinary(Convert.ToInt64(GetTime()));
 
                 var longDate = Convert.ToInt64(timeWhenPaused);
-                DateTime lastJackpotDate = DateTime.FromBinary(longDate);
+                DateTime lastClosedDate = DateTime.FromBinary(longDate);
 
-                TimeSpan difference = currentTime.Subtract(lastJackpotDate);
+                TimeSpan difference = currentTime.Subtract(lastClosedDate);
 
                 totalOffline = difference.TotalSeconds;
 

@@ -53,11 +53,11 @@ namespace CameraBehaviour
         /// </summary>
         private void UpdateCameraWorldSize()
         {
-            var upperLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f, 1));
-            var lowerRight = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f, 1));
+            var bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f, 1));
+            var topRight = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f, 1));
 
-            this.cameraWorldHeight = lowerRight.y - upperLeft.y;
-            this.cameraWorldWidth = lowerRight.x - upperLeft.x;
+            this.cameraWorldHeight = topRight.y - bottomLeft.y;
+            this.cameraWorldWidth = topRight.x - bottomLeft.x;
         }
 
         private void Start()

@@ -76,19 +76,19 @@ namespace InGame
 				return;
 			}
 			int secondsHappyMonkeyWasActive = ModifiersControl.instance.GetSecondsHappyMonkeyWasActive();
-			int num = 1;
+			int multiplier = 1;
 			this.offlineCoins = 0m;
 			for (int i = 0; i < secondsTheSafeWasActive; i++)
 			{
 				// The multiplier is rechecked every second because the happy counter runs down
 				// inside the loop and can end before the safe period does.
-				num = ((secondsHappyMonkeyWasActive <= 0) ? 1 : 2);
+				multiplier = ((secondsHappyMonkeyWasActive <= 0) ? 1 : 2);
 				foreach (RoomLevel.Room current in availableRooms)
 				{
-					// CoinsPerSecond * num is computed in the room's own numeric type before the
-					// cast to decimal. Any overflow or rounding therefore happens before the sum
-					// is accumulated.
-					this.offlineCoins += (decimal)(current.CoinsPerSecond * num);
+					// CoinsPerSecond * multiplier is computed in the room's own numeric type
+					// before the cast to decimal. Any overflow or rounding therefore happens before
+					// the sum is accumulated.
+					this.offlineCoins += (decimal)(current.CoinsPerSecond * multiplier);
 				}
 				secondsHappyMonkeyWasActive--;
 			}
@@ -118,14 +118,14 @@ namespace InGame
 				return;
 			}
 			int secondsHappyMonkeyWasActive = ModifiersControl.instance.GetSecondsHappyMonkeyWasActive();
-			int num = 1;
+			int multiplier = 1;
 			this.offlineCoins = 0m;
 			for (int i = 0; i < secondsTheSafeWasActive; i++)
 			{
-				num = ((secondsHappyMonkeyWasActive <= 0) ? 1 : 2);
+				multiplier = ((secondsHappyMonkeyWasActive <= 0) ? 1 : 2);
 				foreach (RoomLevel.Room current in availableRooms)
 				{
-					this.offlineCoins += (decimal)(current.CoinsPerSecond * num);
+					this.offlineCoins += (decimal)(current.CoinsPerSecond * multiplier);
 				}
 				secondsHappyMonkeyWasActive--;
 			}
