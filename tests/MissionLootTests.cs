@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_MissionTakesMonkeysFromRoomsPaysEachRowOnceThenTheWholeReward()
+        public void MissionTakesMonkeysFromRoomsPaysEachRowOnceThenTheWholeReward()
         {
             Commands game = TestGame.Start();
             // The observer a tutorial step uses for a provided monkey.
@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_MissionKeptAcrossRestartLessOfflineTimeAndReplacedWhenExpired()
+        public void MissionKeptAcrossRestartLessOfflineTimeAndReplacedWhenExpired()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Played(folder);
@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_LootBoxByThreeDiamondsAnyTimeAndByAdThenCountdown()
+        public void LootBoxByThreeDiamondsAnyTimeAndByAdThenCountdown()
         {
             Commands game = TestGame.Start();
             string screen = game.Run("click LootBoxButton");
@@ -137,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_FlyingMonkeyFliesEvery7To14MinutesAndATapGivesTheScriptedRewards()
+        public void FlyingMonkeyFliesEvery7To14MinutesAndATapGivesTheScriptedRewards()
         {
             Commands game = TestGame.Start();
             Transform flyer = game.Scene["FlyingMonkey"].transform;
@@ -163,7 +163,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29_InfoPopUpShowsOneScreenPerNameAndGenericPopUpsToggle()
+        public void InfoPopUpShowsOneScreenPerNameAndGenericPopUpsToggle()
         {
             Commands game = TestGame.Start();
             foreach (var (name, shown) in new[] { ("NoConnection", "NoConnectionScreen"), ("UploadFail", "UploadFailScreen"),
@@ -186,7 +186,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J32_HappyMonkeyAdButtonRestsForEightSeconds()
+        public void HappyMonkeyAdButtonRestsForEightSeconds()
         {
             Commands game = TestGame.Start();
             Assert.Contains("button HappyMonkeyAdButton: off\n", game.Run("click HappyMonkeyAdButton"));

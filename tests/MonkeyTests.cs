@@ -32,7 +32,7 @@ namespace Tests
         static void TapsPay1000(int order) => MonkeyManager.Instance.monkeyList[order - 1].coinTapProb = new[] { new Vector2(1000, 1) };
 
         [Fact]
-        public void J2_UnlockedRoomsPayTheirRateEachSecondDoubledByHappyMonkey()
+        public void UnlockedRoomsPayTheirRateEachSecondDoubledByHappyMonkey()
         {
             Commands game = Played();
             decimal coins = Coins();
@@ -52,7 +52,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_AMonkeyHatchedDuringATutorialPartAddsNoSecondPayment()
+        public void AMonkeyHatchedDuringATutorialPartAddsNoSecondPayment()
         {
             Commands game = Played();
             game.Play("click PowerUpShopButton", "click BuyPowerUpCoins_MiracleOfLife", "click ClosePowerUpShopButton", "wait 8");
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_TapAndShortTouchPayOnceEach_NotWhileTheTutorialForbidsOrOnAHold()
+        public void TapAndShortTouchPayOnceEach_NotWhileTheTutorialForbidsOrOnAHold()
         {
             Commands game = TestGame.Start();
             TapsPay1000(1);
@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_DraggingOntoTheSameOrderMergesAndAFirstUnlockShowsThePopUp()
+        public void DraggingOntoTheSameOrderMergesAndAFirstUnlockShowsThePopUp()
         {
             Commands game = Played();
             BuyOrderOne(game);
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_BuyingTakesMoneyRaisesTheCoinPriceAndRefusesWhenPoorOrFull()
+        public void BuyingTakesMoneyRaisesTheCoinPriceAndRefusesWhenPoorOrFull()
         {
             Commands game = Played();
             game.Run("click MonkeyShopButton");
@@ -182,7 +182,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J30_MonkeysWanderInsideTheirRoomWithRestsButNotDuringTheTutorial()
+        public void MonkeysWanderInsideTheirRoomWithRestsButNotDuringTheTutorial()
         {
             Commands game = TestGame.Start();
             game.Run("tap TutorialBabyBox");
@@ -218,7 +218,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J31_SpaceAndCheatsCreateTheRoomsMaxOrMinOrderUnlessFull()
+        public void SpaceAndCheatsCreateTheRoomsMaxOrMinOrderUnlessFull()
         {
             Commands game = Played();
             Assert.Contains("room 0 monkeys: order 2 x1, order 6 x1\n", game.Run("key Space"));

@@ -6,7 +6,7 @@ namespace Tests
     public class NewGameTests
     {
         [Fact]
-        public void J1_EmptySaveStartsTutorialWith3000CoinsAndNoDiamonds()
+        public void EmptySaveStartsTutorialWith3000CoinsAndNoDiamonds()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);

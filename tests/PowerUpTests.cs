@@ -24,7 +24,7 @@ namespace Tests
         static int Left(Commands game, string effect) => game.Scene.Get<ModifierEffect>(effect).GetTimeRemaining();
 
         [Fact]
-        public void J8_BuyingPowerUpsTakesMoneyRunsTimerRaisesLevelUntilMax()
+        public void BuyingPowerUpsTakesMoneyRunsTimerRaisesLevelUntilMax()
         {
             Commands game = Played(null);
             decimal coins = Coins;
@@ -68,7 +68,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_StackedTimeIsCappedAtTheMaximum()
+        public void StackedTimeIsCappedAtTheMaximum()
         {
             Commands game = Played(null);
             AdsController ads = game.Scene.Get<AdsController>("AdsController");
@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_HappyMonkeyFromAnAdDoublesTheCoinRateWhileTheFrameShowsTimeLeft()
+        public void HappyMonkeyFromAnAdDoublesTheCoinRateWhileTheFrameShowsTimeLeft()
         {
             Commands game = Played(null);
             Assert.DoesNotContain("HappyMonkeyTimeText", game.Run("show"));
@@ -100,7 +100,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_MiracleOfLifeSpawnsContainersThatHatchAndAreKept()
+        public void MiracleOfLifeSpawnsContainersThatHatchAndAreKept()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = Played(folder);
@@ -118,7 +118,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_TheSafePaysTheOfflineSecondsInItsPopUpAndAnAdDoublesThemOnce()
+        public void TheSafePaysTheOfflineSecondsInItsPopUpAndAnAdDoublesThemOnce()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = Played(folder);
@@ -146,7 +146,7 @@ namespace Tests
         // Both outlast the time away: all 100 s paid double, not only what is left after it.
         [InlineData(150, 150, 400)]
         [InlineData(0, 0, 0)]
-        public void J11_OfflineCoinsFollowTheSafeAndHappyMonkeyAndTheSafeIsReArmed(int safeLeft, int happyLeft, int coins)
+        public void OfflineCoinsFollowTheSafeAndHappyMonkeyAndTheSafeIsReArmed(int safeLeft, int happyLeft, int coins)
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = Played(folder);
@@ -169,7 +169,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_OnResumeTheSafePaysThePauseAndASkippedOrMissingAdDoublesNothing()
+        public void OnResumeTheSafePaysThePauseAndASkippedOrMissingAdDoublesNothing()
         {
             Commands game = Played(null);
             game.Run("click BuyPowerUpCoins_TheSafe");
@@ -190,7 +190,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_TimersLoseTheOfflineSecondsAcrossARestartAndAPause()
+        public void TimersLoseTheOfflineSecondsAcrossARestartAndAPause()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = Played(folder);
@@ -218,7 +218,7 @@ namespace Tests
 
         // The Happy Monkey ad: a skipped video grants nothing, none loaded shows NoConnection, a finished one grants it.
         [Fact]
-        public void J19_AdRewardsOnlyAFinishedVideo()
+        public void AdRewardsOnlyAFinishedVideo()
         {
             Commands game = Played(null);
             Appodeal.SetSkipForTests(true);

@@ -42,7 +42,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_SpecialFusionOnALockedPlanetIsRefusedAndOnAnUnlockedOneLaunchesARocket()
+        public void SpecialFusionOnALockedPlanetIsRefusedAndOnAnUnlockedOneLaunchesARocket()
         {
             Commands game = TestGame.Played();
             // The new-monkey pop-up stays open, so the new-planet tutorial waits and merging is allowed.
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_RocketCountsDownInBarAndPlanetViewAndLandsAMonkeyInTheNextRoom()
+        public void RocketCountsDownInBarAndPlanetViewAndLandsAMonkeyInTheNextRoom()
         {
             Commands game = GameWithRocketLaunched();
             Assert.Contains("RocketUITimer: 00:29", game.Run("click PlanetBarButton"));
@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_ChangingRoomMovesTheCameraRedrawsTheBarAndIsSaved()
+        public void ChangingRoomMovesTheCameraRedrawsTheBarAndIsSaved()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = GameWithRocketLanded(folder);
@@ -147,7 +147,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_PlanetLockTakesRequiredMonkeysFromRoomsAndUnlocksWhenAllAreGiven()
+        public void PlanetLockTakesRequiredMonkeysFromRoomsAndUnlocksWhenAllAreGiven()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Played(folder);
@@ -180,7 +180,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_PlanetStatusPopUpTogglesAndShowsTheStatus()
+        public void PlanetStatusPopUpTogglesAndShowsTheStatus()
         {
             Commands game = TestGame.Start();
             game.Run("wait 1");
@@ -202,7 +202,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J28_FinalRoomUnlockedByARocketShowsTheCyclingMessage()
+        public void FinalRoomUnlockedByARocketShowsTheCyclingMessage()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = GameWithRocketLanded(folder);

@@ -23,7 +23,7 @@ namespace Tests
         static float[] Timers() => new[] { ModifiersControl.instance.GetHappyMonkeyRemainingTime(), LootBoxManager.instance.RemainingTime, DailyRewardManager.instance.RemainingTime };
 
         [Fact]
-        public void J23_PlayedGameComesBackAfterQuitAndRestart()
+        public void PlayedGameComesBackAfterQuitAndRestart()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Played(folder);
@@ -56,7 +56,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23_PauseSavesForAGameKilledWhilePausedAndResumeCarriesOn()
+        public void PauseSavesForAGameKilledWhilePausedAndResumeCarriesOn()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Played(folder);
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23_BoughtDiamondsOutliveTheClearedSaveOfAGameLeftInTheTutorial()
+        public void BoughtDiamondsOutliveTheClearedSaveOfAGameLeftInTheTutorial()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);

@@ -16,13 +16,13 @@ using Xunit;
 
 namespace Tests
 {
-    // J21, J22, J24-J27, J33: options, diamond store, notifications, analytics, sharing, pay menu, network time.
+    // Options, diamond store, notifications, analytics, sharing, pay menu, network time.
     public class ServicesTests
     {
         static string Cloud(string folder) => Path.Combine(folder, "cloud", "MonkeyNautsDiamonds");
 
         [Fact]
-        public void J21_OptionsSoundsAndLanguageAreSavedAndLoginGreetsInTheChosenLanguage()
+        public void OptionsSoundsAndLanguageAreSavedAndLoginGreetsInTheChosenLanguage()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Played(folder);
@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22_DiamondStoreAddsOnlyWhatTheStoreWasPaidForAndKeepsACloudCopy()
+        public void DiamondStoreAddsOnlyWhatTheStoreWasPaidForAndKeepsACloudCopy()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
@@ -77,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_RestorePurchasesFromTheCloudOnceAfterLogin()
+        public void RestorePurchasesFromTheCloudOnceAfterLogin()
         {
             string bought = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(bought);
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_NotificationsScheduledOnPauseAndPurchaseAndCancelledAtStartAndResume()
+        public void NotificationsScheduledOnPauseAndPurchaseAndCancelledAtStartAndResume()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
@@ -128,7 +128,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J25_AnalyticsEventsForStartPauseResumeAndLootBox()
+        public void AnalyticsEventsForStartPauseResumeAndLootBox()
         {
             Commands game = TestGame.Start();
             game.Run("pause");
@@ -144,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J26_ShareLogsInAndTakesTheScreenshotThenUploadsIt()
+        public void ShareLogsInAndTakesTheScreenshotThenUploadsIt()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
@@ -166,7 +166,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_PayMenuShowsTheStoresUnpaidAnswer()
+        public void PayMenuShowsTheStoresUnpaidAnswer()
         {
             Commands game = TestGame.Start();
             game.Run("type Product coins100");
@@ -174,7 +174,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J33_NetworkTimeFromTheServerAndDeviceClockWhenUnreachable()
+        public void NetworkTimeFromTheServerAndDeviceClockWhenUnreachable()
         {
             using var responder = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             int port = ((IPEndPoint)responder.Client.LocalEndPoint).Port;

@@ -15,7 +15,7 @@ namespace Tests
         };
 
         [Fact]
-        public void J20_FirstPartAdvancesOnEachTriggerAndIsNotPlayedAgain()
+        public void FirstPartAdvancesOnEachTriggerAndIsNotPlayedAgain()
         {
             string folder = TestGame.NewSaveFolder();
             Commands game = TestGame.Start(folder);
